@@ -1,0 +1,21 @@
+namespace PirateKings.Framework.DataTypes.PirateQuests
+{
+    using PirateKings.Assets.Scripts.Framework.DataTypes.Store;
+
+    /// <summary>
+    /// Outcome of claiming a quest reward, with the quest type and the reward valuable.
+    /// </summary>
+    public class PirateQuestClaimResult
+    {
+        public PirateQuestClaimResult(PirateQuestType questType, bool succes, PirateQuestValuableAmountData valuable)
+        {
+            Type = questType;
+            Success = succes;
+            Valuable = valuable;
+        }
+
+        public PirateQuestType Type { get; private set; }
+        public bool Success { get; private set; }
+        public PirateQuestValuableAmountData Valuable { get; private set; }
+    }
+}

@@ -8,7 +8,6 @@ using JellyTools.Logs;
 using UnityEngine;
 using UnityEngine.UI;
 using PirateKings.Managers.Helpers;
-using PirateKings.Assets.Helpers;
 
 #endregion
 

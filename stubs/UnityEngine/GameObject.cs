@@ -173,6 +173,20 @@ namespace UnityEngine
             return gameObjectRef.GetComponentInChildren<T>(includeInactive);
         }
 
+        // Self first, then each parent up to the root.
+        public T GetComponentInParent<T>()
+        {
+            for (var t = transform; t is not null; t = t.parent)
+            {
+                var found = t.GetComponent<T>();
+                if (found is not null)
+                {
+                    return found;
+                }
+            }
+            return default;
+        }
+
         public void SendMessage(string methodName)
         {
             gameObjectRef.SendMessage(methodName);

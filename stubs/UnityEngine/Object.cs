@@ -58,6 +58,12 @@ namespace UnityEngine
             return Clone(original, null);
         }
 
+        // The copy is parented before it wakes (local values kept), as the engine does.
+        public static T Instantiate<T>(T original, Transform parent) where T : Object
+        {
+            return Clone(original, t => t.Attach(parent));
+        }
+
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return Clone(original, t =>

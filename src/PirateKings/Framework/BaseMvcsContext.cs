@@ -1,19 +1,15 @@
 using System;
 using System.Collections.Generic;
-using PirateKings.Assets.Scripts.Debug.Logging.SpamChecker;
 using PirateKings.Framework.Helpers;
 using strange.extensions.command.api;
 using strange.extensions.context.api;
 using strange.extensions.context.impl;
-using strange.extensions.dispatcher.api;
 using strange.extensions.dispatcher.eventdispatcher.api;
-using strange.extensions.dispatcher.eventdispatcher.impl;
 using strange.extensions.injector.api;
 using strange.extensions.injector.impl;
 using strange.extensions.mediation.api;
 using UnityEngine;
 using PirateKings.Utils;
-using strange.extensions.pool.api;
 
 namespace PirateKings.Framework
 {

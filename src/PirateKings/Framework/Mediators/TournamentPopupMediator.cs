@@ -9,7 +9,6 @@ using PirateKings.Framework.Services;
 using PirateKings.Framework.Signals.Popups;
 using PirateKings.Framework.Signals.Tournaments;
 using PirateKings.Input;
-using PirateKings.Utilities;
 using Web_Service.ServerObjects.DataObjects;
 using UnityEngine;
 using PirateKings.Assets.Scripts.Debug.CrashlyticsCustomLogs;

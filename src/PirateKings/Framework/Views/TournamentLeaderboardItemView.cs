@@ -1,14 +1,11 @@
 using System;
 using System.Linq;
 using PirateKings.Assets.Scripts.GUI.VirtualItemList;
-using Facebook.Unity;
 using JellyTools;
 using JellyTools.Extensions;
 using PirateKings.Assets.Scripts.Framework.Helpers;
 using PirateKings.Components.UI;
-using PirateKings.Framework.Hooks;
 using PirateKings.Utils;
-using RestKit;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

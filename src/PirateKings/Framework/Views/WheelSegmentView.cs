@@ -1,7 +1,6 @@
 using System.Collections;
 using JellyTools.Extensions;
 using PirateKings.Framework.Behaviours;
-using PirateKings.Framework.DataTypes.Powerups;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -6,7 +6,6 @@ using PirateKings.Framework;
 using PirateKings.Framework.Behaviours;
 using PirateKings.Framework.Services;
 using PirateKings.Game.Events;
-using PirateKings.Game.Events.Wheels;
 using PirateKings.Input;
 using TMPro;
 using UnityEngine;

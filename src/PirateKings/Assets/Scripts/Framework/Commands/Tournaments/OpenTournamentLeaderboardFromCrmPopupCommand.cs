@@ -1,4 +1,3 @@
-using JsonFx.Json;
 using PirateKings.Framework.DataTypes;
 using PirateKings.Framework.DataTypes.Tournaments;
 using PirateKings.Framework.Services;

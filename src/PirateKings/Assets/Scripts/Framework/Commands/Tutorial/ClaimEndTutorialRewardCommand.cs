@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using JsonFx.Json;
 using PirateKings.Assets.Scripts.Debug.CrashlyticsCustomLogs;
 using PirateKings.Framework.DataTypes;
 using PirateKings.Framework.Services;

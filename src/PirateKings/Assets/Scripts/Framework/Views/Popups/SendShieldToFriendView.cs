@@ -31,7 +31,7 @@ namespace PirateKings.Assets.Scripts.Framework.Views.Popups
         private Material _disableSendButtonMaterial;
 
         [SerializeField]
-        private Button _sendButton;
+        private UnityEngine.UI.Button _sendButton;
 
         [SerializeField]
         private TextMeshProUGUI _sendButtonText;

@@ -12,7 +12,7 @@ namespace PirateKings.Assets.Scripts.Framework.Views.Popups
     public class WatchVideoPopupView : BasePopupView
     {
         [SerializeField]
-        private Button WatchVideoButton;
+        private UnityEngine.UI.Button WatchVideoButton;
 
         public event Action CloseButtonClicked;
 

@@ -1,0 +1,6 @@
+public class ActionStatistics
+{
+    public int Blocked { get; set; }
+    public int Damaged { get; set; }
+    public int Destroyed { get; set; }
+}

@@ -1,0 +1,11 @@
+public enum ErrorCodeType
+{
+    None,
+    InvalidRequest,
+    SessionExpired,
+    OutOfSpins,
+    PurchaseCancelled,
+    PurchaseFailed,
+    NameAlreadyInUse,
+    NameContainsSwearWord
+}

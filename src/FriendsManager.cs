@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+// The player's friends, as the login answer lists them.
+public class FriendsManager
+{
+    public List<SimplePlayer> Friends
+    {
+        get { return LoginResponseContainer.LoginResponse.Friends; }
+    }
+}

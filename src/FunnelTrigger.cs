@@ -1,0 +1,5 @@
+public enum FunnelTrigger
+{
+    AutoSpin,
+    Click
+}

@@ -1,0 +1,38 @@
+using UnityEngine;
+
+public class GameManager : JellySingleton<GameManager, GameManager>
+{
+    [SerializeField] private bool _canUseCheat;
+
+    public bool IsInit { get; private set; }
+    public bool CanUseCheat
+    {
+        get { return _canUseCheat; }
+    }
+
+    public ParticleSystem.Particle[] EmptyParticles { get; } = new ParticleSystem.Particle[0];
+
+    public SimplePlayer PlayerMetadata
+    {
+        get { return LoginResponseContainer.LoginResponse.PlayerMetaData; }
+    }
+
+    // The player image's balance: a local charge or refund holds until the next server answer.
+    public int Spins
+    {
+        get { return JellyServiceLocator.CkmClient.LatestPlayerImage.Spins; }
+        set { JellyServiceLocator.CkmClient.LatestPlayerImage.Spins = value; }
+    }
+
+    public override void Init()
+    {
+    }
+
+    // Called by the game context once the login answer is in: the wheel and the bar show the player.
+    public void OnLoggedIn()
+    {
+        IsInit = true;
+        JellySingletonHolder<Wheel, Wheel>.Instance.ShowEconomy();
+        JellySingletonHolder<SpinBar, SpinBar>.Instance.UpdateSpinsBarVisual(Spins);
+    }
+}

@@ -1,0 +1,4 @@
+public interface IPowerupFxManager
+{
+    void PlayBonusCashReceived(int multiplier);
+}

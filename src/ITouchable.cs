@@ -1,0 +1,5 @@
+// Something the touch input delivers touches to.
+public interface ITouchable
+{
+    void OnTouch();
+}

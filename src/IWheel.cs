@@ -1,0 +1,5 @@
+public interface IWheel
+{
+    bool AddedShield { get; }
+    Button WheelButton { get; }
+}

@@ -1,0 +1,5 @@
+public interface IWheelAnimationManager
+{
+    ShieldAnimation Shield { get; }
+    bool IsPlaying();
+}

@@ -1,0 +1,6 @@
+public enum InAppType
+{
+    Cash,
+    Spins,
+    SpecialOfferBundle
+}

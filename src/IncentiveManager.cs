@@ -1,0 +1,5 @@
+using PirateKings.Managers.IncentiveManager;
+
+public class IncentiveManager : IIncentiveManager
+{
+}

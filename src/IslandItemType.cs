@@ -1,0 +1,5 @@
+public enum IslandItemType
+{
+    Ships,
+    Animals
+}

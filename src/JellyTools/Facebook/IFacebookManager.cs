@@ -1,0 +1,6 @@
+namespace JellyTools.Facebook
+{
+    public interface IFacebookManager
+    {
+    }
+}

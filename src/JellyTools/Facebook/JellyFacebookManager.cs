@@ -1,0 +1,6 @@
+namespace JellyTools.Facebook
+{
+    public class JellyFacebookManager : IFacebookManager
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace JellyTools.FacebookConnector.Utils
+{
+    public interface IJellyFacebookSettings
+    {
+    }
+}

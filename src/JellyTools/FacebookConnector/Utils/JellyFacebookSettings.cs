@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace JellyTools.FacebookConnector.Utils
+{
+    public class JellyFacebookSettings : ScriptableObject, IJellyFacebookSettings
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace JellyTools.Logs
+{
+    public enum LogLevelType
+    {
+        Trace
+    }
+}

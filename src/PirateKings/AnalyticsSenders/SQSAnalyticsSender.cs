@@ -1,0 +1,6 @@
+namespace PirateKings.AnalyticsSenders
+{
+    public class SQSAnalyticsSender : IAnalyticsSender
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace PirateKings.Assets.Scripts.Debug.CrashlyticsCustomLogs
+{
+    public enum CrashlyticsCustomExceptionType
+    {
+        TournamentService,
+        TournamentPopup,
+        TutorialEnd
+    }
+}

@@ -1,0 +1,10 @@
+namespace PirateKings.Assets.Scripts.Framework.Controllers.SpecialWheel
+{
+    public enum SpecialWheelTutorialInitalizationType
+    {
+        NoNeedToPlay,
+        PlayOnEnterGame,
+        PlayAfterStoredAttackOrSteal,
+        PlayAfterIslandFinish
+    }
+}

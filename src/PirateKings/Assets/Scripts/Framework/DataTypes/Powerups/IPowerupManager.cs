@@ -1,0 +1,7 @@
+namespace PirateKings.Assets.Scripts.Framework.DataTypes.Powerups
+{
+    public interface IPowerupManager
+    {
+        PowerupBase GetPowerUp(PowerupType type);
+    }
+}

@@ -1,0 +1,7 @@
+namespace PirateKings.Assets.Scripts.Framework.DataTypes.Powerups
+{
+    public enum PowerupType
+    {
+        DoubleHit
+    }
+}

@@ -1,0 +1,6 @@
+namespace PirateKings.Assets.Scripts.Framework.DataTypes.Store
+{
+    public class PirateQuestValuableAmountData
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace PirateKings.Assets.Scripts.Framework.Services
+{
+    public class AppsFlyerService : IAppsFlyerService
+    {
+        public AppsFlyerService(AppsFlyerTrackerCallbacks callbacks)
+        {
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace PirateKings.Assets.Scripts.Framework.Services
+{
+    public interface IAppsFlyerService
+    {
+    }
+}

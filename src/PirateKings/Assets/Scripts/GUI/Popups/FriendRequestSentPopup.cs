@@ -1,0 +1,6 @@
+namespace PirateKings.Assets.Scripts.GUI.Popups
+{
+    public class FriendRequestSentPopup : AbstractActionPopup
+    {
+    }
+}

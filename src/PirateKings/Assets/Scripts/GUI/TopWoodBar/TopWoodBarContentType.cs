@@ -1,0 +1,9 @@
+namespace PirateKings.Assets.Scripts.GUI.TopWoodBar
+{
+    public enum TopWoodBarContentType
+    {
+        FriendsConnect,
+        Gifting,
+        PremiumStore
+    }
+}

@@ -1,0 +1,6 @@
+namespace PirateKings.Framework.DataTypes.PirateQuests
+{
+    public enum PirateQuestType
+    {
+    }
+}

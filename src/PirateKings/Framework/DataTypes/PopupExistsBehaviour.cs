@@ -1,0 +1,7 @@
+namespace PirateKings.Framework.DataTypes
+{
+    public enum PopupExistsBehaviour
+    {
+        DontShowNew
+    }
+}

@@ -1,0 +1,10 @@
+namespace PirateKings.Framework.DataTypes
+{
+    public enum ShareGameTrigger
+    {
+        Attack,
+        Steal,
+        MenuButton,
+        PromoPopup
+    }
+}

@@ -1,0 +1,8 @@
+namespace PirateKings.Framework.DataTypes.Tournaments
+{
+    public enum TournamentActionType
+    {
+        Attack,
+        Steal
+    }
+}

@@ -1,0 +1,7 @@
+namespace PirateKings.Framework.DataTypes.Tournaments
+{
+    public enum TournamentPopupTrigger
+    {
+        PromoPopup
+    }
+}

@@ -1,0 +1,9 @@
+namespace PirateKings.Framework.DataTypes.Tournaments
+{
+    public enum TournamentStateType
+    {
+        Running,
+        FinishedNotClaimed,
+        Claimed
+    }
+}

@@ -1,0 +1,18 @@
+namespace PirateKings.Framework.DataTypes
+{
+    public class TriggeredPromoPopupData : PopupData
+    {
+        public TriggeredPromoPopupData(PremiumItem premiumItem, string messageText)
+        {
+            PremiumItem = premiumItem;
+            MessageText = messageText;
+        }
+
+        public PremiumItem PremiumItem { get; private set; }
+
+        /// <summary>
+        /// An empty text keeps the prefab's message.
+        /// </summary>
+        public string MessageText { get; private set; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace PirateKings.Framework.Signals.ShareGame
+{
+    public enum ShareGameEvent
+    {
+        MainMenuClick,
+        PromoPopupClick,
+        Steal,
+        AttackShield,
+        AttackDamage,
+        AttackDestroy
+    }
+}

@@ -1,0 +1,7 @@
+namespace PirateKings.GUI.Darkbackground.StrangeUguiDarkBackgrounds
+{
+    public enum BackgroundType
+    {
+        PopupBackground
+    }
+}

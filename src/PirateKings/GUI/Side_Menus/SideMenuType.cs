@@ -1,0 +1,7 @@
+namespace PirateKings.GUI.Side_Menus
+{
+    public enum SideMenuType
+    {
+        All
+    }
+}

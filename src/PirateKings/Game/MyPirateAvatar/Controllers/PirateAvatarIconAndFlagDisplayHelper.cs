@@ -1,0 +1,6 @@
+namespace PirateKings.Game.MyPirateAvatar.Controllers
+{
+    public class PirateAvatarIconAndFlagDisplayHelper : IPirateAvatarIconAndFlagDisplayHelper
+    {
+    }
+}

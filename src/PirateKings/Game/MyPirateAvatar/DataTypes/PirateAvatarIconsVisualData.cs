@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace PirateKings.Game.MyPirateAvatar.DataTypes
+{
+    public class PirateAvatarIconsVisualData
+    {
+        public Texture2D PirateFlagTexture { get; set; }
+    }
+}

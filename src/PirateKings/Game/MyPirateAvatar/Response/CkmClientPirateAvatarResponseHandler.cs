@@ -1,0 +1,6 @@
+namespace PirateKings.Game.MyPirateAvatar.Response
+{
+    public class CkmClientPirateAvatarResponseHandler : ICkmClientPirateAvatarResponseHandler
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace PirateKings.InAppPurchase
+{
+    public enum PurchaseTriggerType
+    {
+        Store,
+        PromotionStore,
+        PromotionUpsell
+    }
+}

@@ -1,0 +1,6 @@
+namespace PirateKings.JellyTools.Textures
+{
+    public class TextureUtils : ITextureUtils
+    {
+    }
+}

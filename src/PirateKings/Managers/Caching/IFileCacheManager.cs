@@ -1,0 +1,6 @@
+namespace PirateKings.Managers.Caching
+{
+    public interface IFileCacheManager
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace PirateKings.Managers
+{
+    public class ErrorReportingManager
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace PirateKings.Managers.IncentiveManager
+{
+    public interface IIncentiveManager
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace PirateKings.Managers.Language
+{
+    public interface ILanguageManager
+    {
+        ShareGameLocalizedData ShareGameLocalizedData { get; }
+    }
+}

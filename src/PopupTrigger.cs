@@ -1,0 +1,8 @@
+/// <summary>
+/// What opened a popup, for the popup analytics.
+/// </summary>
+public enum PopupTrigger
+{
+    None,
+    OutOfSpins
+}

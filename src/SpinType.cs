@@ -1,0 +1,9 @@
+public enum SpinType
+{
+    Normal,
+    Regular = Normal,
+    Tutorial,
+    Attack,
+    Steal,
+    Shield
+}

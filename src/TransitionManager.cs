@@ -1,0 +1,46 @@
+using System;
+using System.Collections;
+using JellyTools.Extensions;
+using UnityEngine;
+
+public class TransitionManager : JellySingleton<TransitionManager, TransitionManager>
+{
+    [SerializeField] private TransitionState _startState;
+    [SerializeField] private float _transitionTime = 1f;
+
+    public event Action<TransitionState> OnTransitionEnd;
+
+    public TransitionState CurrentState { get; private set; }
+    public bool IsTransitioning { get; private set; }
+
+    public override void Init()
+    {
+        CurrentState = _startState;
+    }
+
+    // The new state holds once the transition time has passed; the end is reported before the
+    // caller's own callback runs.
+    public IEnumerator TransitionTo(TransitionState target, TransitionTrigger trigger, Action onComplete)
+    {
+        IsTransitioning = true;
+        yield return new WaitForSeconds(_transitionTime);
+        CurrentState = target;
+        IsTransitioning = false;
+        OnTransitionEnd.SafeInvoke(target);
+        onComplete.SafeInvoke();
+    }
+
+    public enum TransitionState
+    {
+        NoTransition,
+        Out,
+        Wheel,
+        Attack,
+        MyIslandView
+    }
+
+    public enum TransitionTrigger
+    {
+        None
+    }
+}

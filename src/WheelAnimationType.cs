@@ -1,0 +1,5 @@
+// Indexes WheelAnimationManager's animations, in this order.
+public enum WheelAnimationType
+{
+    Spins
+}

@@ -1,0 +1,8 @@
+public enum WheelEconomyType
+{
+    Cash,
+    Spins,
+    Attack,
+    Steal,
+    Shield
+}

@@ -54,7 +54,7 @@ namespace PirateKings.Assets.Scripts.Framework.BootStrapper
             injectionBinder.Bind<IClientSideNotifications>().ToValue(clientSideNotification).ToSingleton();
             // The notifications object is added to the context's disposables list, so its lifetime
             // is tied to this context.
-            this.AddToDisposablesList<ClientSideNotifications>();
+            this.AddToDisposablesList<IClientSideNotifications>();
         }
 
         private void BindServices()

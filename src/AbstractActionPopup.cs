@@ -16,8 +16,10 @@ public abstract class AbstractActionPopup : MonoBehaviour
 
     public event Action Closed;
 
+    // The copy of an inactive prefab stays hidden until it is shown.
     public void Show()
     {
+        gameObject.SetActive(true);
         transform.localPosition = HiddenPosition;
         Slide(Vector3.zero, null);
     }

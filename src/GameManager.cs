@@ -34,5 +34,32 @@ public class GameManager : JellySingleton<GameManager, GameManager>
         IsInit = true;
         JellySingletonHolder<Wheel, Wheel>.Instance.ShowEconomy();
         JellySingletonHolder<SpinBar, SpinBar>.Instance.UpdateSpinsBarVisual(Spins);
+        JellySingletonHolder<GUIManager, GUIManager>.Instance.UpdateShields(JellyServiceLocator.CkmClient.LatestPlayerImage.Shields, false);
+    }
+
+    private void Start()
+    {
+        Wheel.Instance.OnFinishSpin -= OnFinishSpin;
+        Wheel.Instance.OnFinishSpin += OnFinishSpin;
+        TransitionManager.Instance.OnTransitionEnd -= OnTransitionEnd;
+        TransitionManager.Instance.OnTransitionEnd += OnTransitionEnd;
+    }
+
+    // An attack won on the wheel takes the player to the attacked island.
+    private void OnFinishSpin(WheelSegmentEconomy economy)
+    {
+        if (economy.EconomyType == WheelEconomyType.Attack)
+        {
+            AttackManager.Instance.BeginAttackSequence(Wheel.Instance.WheelButton.LastSpinResponse, false);
+        }
+    }
+
+    // Back at the wheel from an attack, the button goes on where it was (auto-spin spins again).
+    private void OnTransitionEnd(TransitionManager.TransitionState state)
+    {
+        if (state == TransitionManager.TransitionState.Wheel)
+        {
+            Wheel.Instance.WheelButton.OnTransitionToWheelComplete();
+        }
     }
 }

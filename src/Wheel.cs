@@ -21,7 +21,7 @@ public class Wheel : JellySingleton<Wheel, Wheel>, IWheel
     [SerializeField] private float _minSpinTime = 1.5f;
 
     private Coroutine _spin;
-    private SpinWheelResponse _result;
+    private SpinWheelResponse _result, _lastResult;
     private int _shieldsBeforeSpin;
 
     public event Action<WheelSegmentEconomy> OnFinishSpin;
@@ -74,7 +74,7 @@ public class Wheel : JellySingleton<Wheel, Wheel>, IWheel
 
         // At the most shields a won shield adds none.
         AddedShield = response.PlayerState.Shields > _shieldsBeforeSpin;
-        _result = response;
+        _result = _lastResult = response;
     }
 
     public void SetButtonVisibility(bool visible)
@@ -95,11 +95,17 @@ public class Wheel : JellySingleton<Wheel, Wheel>, IWheel
         onComplete.SafeInvoke();
     }
 
-    // The cost is paid from the shown balance at once, before the server answers.
+    // The cost is paid from the shown balance at once, before the server answers. A wheel the
+    // button starts only once the answer is in (one the wheel has not received yet) shows that
+    // answer's balance, which is paid already.
     private void StartSpin(float minSpinTime)
     {
         var gameManager = JellySingletonHolder<GameManager, GameManager>.Instance;
-        gameManager.Spins -= JellyServiceLocator.ButtonRingController.CurrentSpinCost;
+        if (_wheelButton.LastSpinResponse == _lastResult)
+        {
+            gameManager.Spins -= JellyServiceLocator.ButtonRingController.CurrentSpinCost;
+        }
+
         JellySingletonHolder<SpinBar, SpinBar>.Instance.UpdateSpinsBarVisual(gameManager.Spins);
         _shieldsBeforeSpin = JellyServiceLocator.CkmClient.LatestPlayerImage.Shields;
         _result = null;
@@ -134,6 +140,19 @@ public class Wheel : JellySingleton<Wheel, Wheel>, IWheel
         if (economy.EconomyType == WheelEconomyType.Spins)
         {
             yield return PlaySpinsResultAnimationFx(null);
+        }
+
+        // A won shield flies to the top bar's counter, which then shows the player's shields.
+        if (economy.EconomyType == WheelEconomyType.Shield)
+        {
+            ShieldAnimation shield = JellySingletonHolder<IWheelAnimationManager, WheelAnimationManager>.Instance.Shield;
+            yield return StartCoroutine(shield.Play());
+            while (shield.IsPlaying())
+            {
+                yield return null;
+            }
+
+            JellySingletonHolder<GUIManager, GUIManager>.Instance.UpdateShields(_result.PlayerState.Shields, AddedShield);
         }
 
         JellySingletonHolder<SpinBar, SpinBar>.Instance.UpdateSpinsBarVisual(_result.PlayerState.Spins);

@@ -52,7 +52,7 @@ namespace GameServerStandIn
                 new WheelSegmentEconomy { EconomyType = WheelEconomyType.Cash, IconId = "cash", Amount = 250000 },
             }
         };
-        // One spin type has one cost; a tutorial spin costs what the last wheel costs.
+        // One spin type has one cost.
         public WheelsData WheelsData = new WheelsData
         {
             SpecialWheelsIslandlevel = 2,
@@ -115,7 +115,8 @@ namespace GameServerStandIn
         {
             Received("SpinWheel", spinType, cheat);
             SpecialWheels[] wheels = WheelsData.SpecialWheels;
-            int cost = (Array.Find(wheels, w => w.SpinType == spinType) ?? wheels[wheels.Length - 1]).SpinCost;
+            // A tutorial spin costs nothing: the tutorial's bonus spins, shown by the client before it, pay for it.
+            int cost = Array.Find(wheels, w => w.SpinType == spinType)?.SpinCost ?? 0;
             if (Spins < cost)
             {
                 return Refuse<SpinWheelResponse>(ErrorCodeType.OutOfSpins);
@@ -176,9 +177,11 @@ namespace GameServerStandIn
                 return Refuse<AttackResponse>(ErrorCodeType.InvalidRequest);
             }
 
-            // The random target's island changed since the spin showed it: the player aims again.
+            // The random target's island changed since the spin showed it: the player aims again, at
+            // the island sent now.
             if (victim.SecretKey == StoredAttack.RandomAttackTarget.SecretKey && victim.Island.Level != StoredAttack.RandomAttackIsland.Level)
             {
+                StoredAttack.RandomAttackIsland = Copy(victim.Island);
                 return Answer(new AttackResponse { UpdatedVictimIsland = Copy(victim.Island) });
             }
 

@@ -41,7 +41,10 @@ namespace UnityEngine.UI
 
     public class Selectable : UIBehaviour
     {
-        public Image image { get; set; }
+        // The target graphic is serialized, as the engine's is, so a scene fills it.
+        [SerializeField] private Image m_TargetGraphic;
+
+        public Image image { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
         public bool interactable { get; set; } = true;
     }
 

@@ -15,6 +15,7 @@ using PirateKings.Framework;
 using PirateKings.Framework.Commands.Gifting;
 using PirateKings.Framework.Commands.Popups;
 using PirateKings.Framework.Commands.ShareGame;
+using PirateKings.Framework.DataTypes;
 using PirateKings.Framework.Mediators;
 using PirateKings.Framework.Services;
 using PirateKings.Framework.Signals.Gifting;
@@ -105,11 +106,21 @@ namespace PirateKings.Assets.Scripts.Framework.BootStrapper
             mediationBinder.Bind<UpsalePopupView>().To<UpsalePopupMediator>();
             mediationBinder.Bind<TournamentPopupView>().To<TournamentPopupMediator>();
             mediationBinder.Bind<TutorialEndPopupView>().To<TutorialEndPopupMediator>();
+            mediationBinder.Bind<SendShieldToFriendView>().To<SendShieldToFriendMediator>();
         }
 
         public override void Launch()
         {
+            // A shield won beyond the most may go to a friend.
+            IPirateKingsGameplayEventBus gameplayEvents = injectionBinder.GetInstance<IPirateKingsGameplayEventBus>();
+            gameplayEvents.ShieldAtMax -= OnShieldAtMax;
+            gameplayEvents.ShieldAtMax += OnShieldAtMax;
             injectionBinder.GetInstance<CKMClient>().Login(OnLoggedIn);
+        }
+
+        private void OnShieldAtMax()
+        {
+            _view.PopupManager.ShowPopup(PopupNamesType.SendShield, new EmptyPopupData());
         }
 
         private void OnLoggedIn(LoginResponse response)
@@ -119,6 +130,15 @@ namespace PirateKings.Assets.Scripts.Framework.BootStrapper
             _view.Game.SetActive(true);
             JellySingletonHolder<GameManager, GameManager>.Instance.OnLoggedIn();
             ((TournamentsService)injectionBinder.GetInstance<ITournamentsService>()).Initialize();
+            // The ring reads the login answer as it starts, on the next frame; the tutorial needs it.
+            JellyServiceLocator.CoroutineService.WaitFor(
+                () => injectionBinder.GetInstance<ISpecialWheelTutorialController>().InitializeTutorial(response), 0f);
+            // An attack the player won but did not finish before the connection was lost goes on then too.
+            SpinWheelResponse stored = response.StoredAttackOrSteal;
+            if (stored != null && response.WheelEconomy.GetEconomyForSlot(stored.SlotId).EconomyType == WheelEconomyType.Attack)
+            {
+                JellyServiceLocator.CoroutineService.WaitFor(() => AttackManager.Instance.BeginAttackSequence(stored, true), 0f);
+            }
             Debugger.Log("Logged in: " + response.PlayerMetaData.Name + ", spins " + response.PlayerState.Spins,
                 Debugger.LogLevelType.Log);
         }

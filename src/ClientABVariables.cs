@@ -3,7 +3,7 @@
 public class ClientABVariables
 {
     public string upsale_msg;
-    public string share_game_link = "https://piratekings.game/join";
+    public string share_game_link = "https://example.com/join";
     public bool share_game_enabled = true;
     public bool fourth_shield_enabled;
     public bool gifting_enabled;

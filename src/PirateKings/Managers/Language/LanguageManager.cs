@@ -5,7 +5,7 @@ namespace PirateKings.Managers.Language
     {
         private readonly ShareGameLocalizedData _shareGameLocalizedData = new ShareGameLocalizedData
         {
-            PromoPopupTitle = "Play Pirate Kings with me!",
+            PromoPopupTitle = "Come play with me!",
             PromoPopupText = "Spin the wheel, raid islands and become the richest pirate on the seas!",
             StealTitle = "I just raided a pirate's treasure! Come and try to get it back!",
             AttackShieldTitle = "My cannonball hit a shield!",

@@ -21,7 +21,7 @@ namespace PirateKings.Assets.Scripts.Managers
             get
             {
                 return Offer != null && Offer.PackageId != _boughtOneTimePackageId &&
-                       (!IsTimeLimited || CalculateRemainingTimeSeconds() > 0);
+                       (!Offer.EndTimeUtc.HasValue || CalculateRemainingTimeSeconds() > 0);
             }
         }
 
@@ -30,9 +30,10 @@ namespace PirateKings.Assets.Scripts.Managers
             get { return Offer.PackageId; }
         }
 
+        // Only an offer still offered has a time left.
         public bool IsTimeLimited
         {
-            get { return Offer != null && Offer.EndTimeUtc.HasValue; }
+            get { return HasSpecialOffer && Offer.EndTimeUtc.HasValue; }
         }
 
         public IList<BundleItem> BundleItems

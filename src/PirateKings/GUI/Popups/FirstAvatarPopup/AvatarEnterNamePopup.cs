@@ -56,6 +56,16 @@ namespace PirateKings.GUI.Popups.FirstAvatarPopup
 
 		public override void Show(object data)
 		{
+			// A Facebook account brings its name, so only the others have to enter one.
+			_isNameSelectionRequired = !LoginResponseContainer.LoginResponse.IsConnectedToFacebook;
+			_randomName = LoginResponseContainer.LoginResponse.PlayerMetaData.Name;
+			_validNameText.text = _randomName;
+			_showCurrentUserNameContainer.SetActive(!_isNameSelectionRequired);
+			_enterUserNameContainer.SetActive(_isNameSelectionRequired);
+			_initialErrorTxtColor = _errorTxtBox.color;
+			_errorTxtBox.text = PirateKingStrings.ChangeName.NameRules;
+			_errorTxtBox.gameObject.SetActive(_isNameSelectionRequired);
+			_firstAvatarButtonController.Init(_leftAvatarId, _rightAvatarId);
 		}
 
 		private void OnPlayerAvatarSet(PirateAvatarsInventoryCallResultType resultType)
@@ -70,6 +80,8 @@ namespace PirateKings.GUI.Popups.FirstAvatarPopup
 
 		private void TraceLogPlayerInfoSending()
 		{
+			JellyServiceLocator.TraceLogManager.WriteEntry(string.Format("Sending player info: name: {0}, avatar: {1}, skipped: {2}",
+				_newPlayersName, _firstAvatarButtonController.SelectedAvatarId, _isSkipped), "Main");
 		}
 
 		private void OnFinishedNameChange(EnterNameResponse enterNameResponse)
@@ -163,6 +175,35 @@ namespace PirateKings.GUI.Popups.FirstAvatarPopup
 
 		public void ButtonGuiSkip()
 		{
+			_isSkipped = true;
+			_savedDefaultName = string.IsNullOrEmpty(_randomName);
+			_newPlayersName = _savedDefaultName ? DEFAULT_USER_NAME : _randomName;
+			IsSendingData = true;
+			TraceLogPlayerInfoSending();
+			JellyServiceLocator.CkmClient.EnterName(_newPlayersName, OnFinishedNameChange);
+		}
+
+		/// <summary>
+		/// The save button: a valid name is followed by the chosen avatar, whose answer closes the popup.
+		/// </summary>
+		public void ButtonGuiSave()
+		{
+			if (_enterPirateName.Name.Length < MIN_NAME_LENGTH)
+			{
+				return;
+			}
+			_isSkipped = false;
+			_newPlayersName = _enterPirateName.Name;
+			IsSendingData = true;
+			TraceLogPlayerInfoSending();
+			JellyServiceLocator.CkmClient.EnterName(_newPlayersName, response =>
+			{
+				OnFinishedNameChange(response);
+				if (response.IsValid)
+				{
+					JellyServiceLocator.PirateAvatarsInventory.SetPlayerAvatar(_firstAvatarButtonController.SelectedAvatarId, OnPlayerAvatarSet);
+				}
+			});
 		}
 	}
 }

@@ -28,8 +28,8 @@ namespace PirateKings.Assets.Scripts.Framework.Commands.Tournaments
             Retain();
 
             TournamentService.GetFirstTournament()
-                .Catch(ConsumeTournamentPointsCanceledWithNoTournament)
-                .Done(ConsumePointsIfNecessary);
+                .Then(ConsumePointsIfNecessary)
+                .Catch(ConsumeTournamentPointsCanceledWithNoTournament);
         }
 
         private void ConsumeTournamentPointsCanceledWithNoTournament(Exception obj)

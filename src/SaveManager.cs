@@ -25,11 +25,6 @@ public static class SaveManager
         return GetFlag("FourthShieldActiveUserCtrl", true);
     }
 
-    public static void SetFourthShieldActiveUserCtrl(bool value)
-    {
-        Flags["FourthShieldActiveUserCtrl"] = value;
-    }
-
     public static bool GetHasShownTournamentPopup(string loginKey, string tournamentId)
     {
         return GetFlag("HasShownTournamentPopup_" + loginKey + "_" + tournamentId, false);

@@ -57,13 +57,7 @@ namespace UnityEngine
             _parameters[name] = true;
         }
 
-        public void ResetTrigger(string name)
-        {
-            _parameters[name] = false;
-        }
-
         public void SetBool(string name, bool value) => _parameters[name] = value;
-        public bool GetBool(string name) => Get<bool>(name);
         public void SetInteger(string name, int value) => _parameters[name] = value;
         public int GetInteger(string name) => Get<int>(name);
         public void SetFloat(string name, float value) => _parameters[name] = value;

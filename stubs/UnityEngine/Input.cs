@@ -12,21 +12,16 @@ namespace UnityEngine
         Space = 32,
     }
 
-    // Host setters hold for the next Engine.Step only; a button or key is held from its Down to its Up.
+    // Host setters hold for the next Engine.Step only.
     public static class Input
     {
         private static readonly HashSet<object> Down = new HashSet<object>();
         private static readonly HashSet<object> Up = new HashSet<object>();
-        private static readonly HashSet<object> Held = new HashSet<object>();
 
-        public static bool GetMouseButtonDown(int button) => Down.Contains(button);
         public static bool GetMouseButtonUp(int button) => Up.Contains(button);
-        public static bool GetMouseButton(int button) => Held.Contains(button);
         public static bool GetKeyDown(KeyCode key) => Down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => Up.Contains(key);
-        public static bool GetKey(KeyCode key) => Held.Contains(key);
 
-        public static void SetMouseButtonDown(int button) => Press(button);
         public static void SetMouseButtonUp(int button) => Release(button);
         public static void SetKeyDown(KeyCode key) => Press(key);
         public static void SetKeyUp(KeyCode key) => Release(key);
@@ -34,13 +29,11 @@ namespace UnityEngine
         private static void Press(object input)
         {
             Down.Add(input);
-            Held.Add(input);
         }
 
         private static void Release(object input)
         {
             Up.Add(input);
-            Held.Remove(input);
         }
 
         internal static void EndFrame()
@@ -52,7 +45,6 @@ namespace UnityEngine
         internal static void Reset()
         {
             EndFrame();
-            Held.Clear();
         }
     }
 
@@ -61,7 +53,6 @@ namespace UnityEngine
         internal static double timeExact;
 
         public static float time => (float)timeExact;
-        public static float unscaledTime => (float)timeExact;
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime => deltaTime;
         public static int frameCount { get; private set; }

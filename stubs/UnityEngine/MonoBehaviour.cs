@@ -17,11 +17,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled
-        {
-            get { return _enabled && gameObject.activeInHierarchy; }
-        }
-
         internal override bool enabledSelf
         {
             get { return _enabled; }
@@ -63,11 +58,6 @@ namespace UnityEngine
             }
         }
 
-        public void StopAllCoroutines()
-        {
-            Engine.StopCoroutines(this);
-        }
-
         public void Invoke(string methodName, float time)
         {
             Engine.Later(this, methodName, time, () =>
@@ -87,11 +77,6 @@ namespace UnityEngine
         public void CancelInvoke()
         {
             Engine.timers.RemoveAll(t => t.owner == this);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Engine.timers.Exists(t => t.owner == this && t.name == methodName);
         }
     }
 
@@ -115,7 +100,6 @@ namespace UnityEngine
 
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone { get; internal set; } = true;
     }
 
     public sealed class Coroutine : YieldInstruction

@@ -119,7 +119,7 @@ namespace UnityEngine
         }
 
         public bool isPlaying { get; private set; }
-        public bool isPaused { get; private set; }
+        public bool isPaused { get { return false; } }
         public float duration { get; set; } = 5f;
         public int particleCount { get; private set; }
 
@@ -129,19 +129,11 @@ namespace UnityEngine
         public void Play(bool withChildren)
         {
             isPlaying = true;
-            isPaused = false;
         }
 
         public void Stop(bool withChildren)
         {
             isPlaying = false;
-            isPaused = false;
-        }
-
-        public void Pause()
-        {
-            isPlaying = false;
-            isPaused = true;
         }
 
         public void SetParticles(Particle[] particles, int size)
@@ -163,6 +155,5 @@ namespace UnityEngine
     {
         public float alpha { get; set; } = 1f;
         public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
     }
 }

@@ -71,7 +71,7 @@ public class CashKingBar : JellySingleton<CashKingBar, CashKingBar>
             CkmClient.LatestPlayerImage == null || 
             CkmClient.LatestPlayerImage.CashKing == null || 
             _moveTween == null ||
-            JellySingletonHolder<TransitionManager, TransitionManager>.Instance.CurrentState != TransitionManager.TransitionState.NoTransition ||
+            JellySingletonHolder<TransitionManager, TransitionManager>.Instance.IsTransitioning ||
             _currentCK != null && _currentCK.Name == CkmClient.LatestPlayerImage.CashKing.Name && _currentCash == CkmClient.LatestPlayerImage.CashKingCash)
 	    {
             if(!testAnimation)

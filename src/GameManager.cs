@@ -35,6 +35,7 @@ public class GameManager : JellySingleton<GameManager, GameManager>
         JellySingletonHolder<Wheel, Wheel>.Instance.ShowEconomy();
         JellySingletonHolder<SpinBar, SpinBar>.Instance.UpdateSpinsBarVisual(Spins);
         JellySingletonHolder<GUIManager, GUIManager>.Instance.UpdateShields(JellyServiceLocator.CkmClient.LatestPlayerImage.Shields, false);
+        JellySingletonHolder<GUIManager, GUIManager>.Instance.UpdateCash(JellyServiceLocator.CkmClient.LatestPlayerImage.Cash, false, false);
     }
 
     private void Start()

@@ -32,7 +32,6 @@ public class TransitionManager : JellySingleton<TransitionManager, TransitionMan
 
     public enum TransitionState
     {
-        NoTransition,
         Out,
         Wheel,
         Attack,

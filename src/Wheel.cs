@@ -155,6 +155,11 @@ public class Wheel : JellySingleton<Wheel, Wheel>, IWheel
             JellySingletonHolder<GUIManager, GUIManager>.Instance.UpdateShields(_result.PlayerState.Shields, AddedShield);
         }
 
+        if (economy.EconomyType == WheelEconomyType.Cash)
+        {
+            JellySingletonHolder<GUIManager, GUIManager>.Instance.UpdateCash(_result.PlayerState.Cash, true);
+        }
+
         JellySingletonHolder<SpinBar, SpinBar>.Instance.UpdateSpinsBarVisual(_result.PlayerState.Spins);
         OnFinishSpin.SafeInvoke(economy);
     }

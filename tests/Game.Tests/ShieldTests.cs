@@ -8,6 +8,7 @@ using PirateKings.Framework.Signals.Gifting;
 using PirateKings.GUI.SendShield;
 using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 using Web_Service.ServerObjects.DataObjects;
 using Xunit;
 
@@ -161,9 +162,6 @@ public class ShieldTests
         Load();
         CashKingBar bar = GameScene.Get<CashKingBar>();
         Assert.Equal(new[] { "Calico Jack", "5,000,000" }, new[] { bar.Name.committedText, bar.Cash.committedText });
-        TransitionManager transitions = GameScene.Get<TransitionManager>();
-        transitions.StartCoroutine(transitions.TransitionTo(TransitionManager.TransitionState.NoTransition, TransitionManager.TransitionTrigger.None, null));
-        GameScene.Step(1.1f);
 
         GameServer.Current.Others[0].Cash = 7000000;
         JellyServiceLocator.GetSignal<ClaimGiftSignal>().Dispatch("gift-2");
@@ -176,6 +174,41 @@ public class ShieldTests
         JellyServiceLocator.GetSignal<ClaimGiftSignal>().Dispatch("gift-1");
         GameScene.Step(0.8f);
         Assert.Equal(1, Sounds.Count(sound => sound == "CashKingBarChange"));
+    }
+
+    [Fact]
+    public void TheCashShowsTheLoginsCashThenACashSlotsGainAndTheRichestPlayerTakesTheBar()
+    {
+        GameServer.Current.Others.ForEach(player => player.Cash = 100000);
+        Load();
+        Text cash = GameScene.Get<GUIManager>().GetField<Text>("_cashText");
+        Assert.Equal("10,000", cash.text);
+
+        GameServer.Current.CheatSlot = 3;
+        GameScene.Get<Button>().OnTouch();
+        Input.SetMouseButtonUp(0);
+        GameScene.StepUntil(() => GameServer.Current.Requests.Any(request => request.Name == "SpinWheel") && !GameScene.Get<Button>().IsSpinning);
+        GameScene.Step(0.8f);
+
+        CashKingBar bar = GameScene.Get<CashKingBar>();
+        Assert.Equal(new[] { "110,000", "Jack", "110,000" }, new[] { cash.text, bar.Name.committedText, bar.Cash.committedText });
+        Assert.True(GameScene.Get<GUIManager>().GetField<ParticleSystem>("_cashGainEffect").isPlaying);
+    }
+
+    [Fact]
+    public void TheStealParticlesMoveTheCashKingAvatarAndPlayAfterTheDelay()
+    {
+        Load();
+        CashKingBar bar = GameScene.Get<CashKingBar>();
+
+        bar.StartCoroutine(bar.ShowParticles(0.5f));
+        GameScene.Step(0.2f);
+        Assert.Equal(bar.AvatarTargetPosition, bar.Avatar.transform.localPosition);
+        Assert.False(bar.StealParticles.isPlaying);
+        GameScene.Step(0.4f);
+
+        Assert.True(bar.StealParticles.isPlaying);
+        Assert.Contains("StealBadgeEffect", Sounds);
     }
 
     private static void Load()

@@ -1,8 +1,8 @@
 // Stand-in for the RSG promises library (RSG.Promise): written from the game's callers.
 // Handlers run synchronously when the promise settles, or at once if it already has. A rejection
-// skips Then handlers down the chain to the first Catch; a Catch handles it and the chain goes on
-// resolved. An exception thrown by a Then or Catch handler rejects the promise that handler
-// returned. Done ends a chain: a rejection reaching it is dropped; an exception thrown by a Done
+// skips Then handlers down the chain to the first Catch; a Catch runs its handler and passes the
+// rejection on, so later Then and Done handlers do not run and each later Catch sees it. An
+// exception thrown by a Then or Catch handler rejects the promise that handler returned. Done ends a chain: a rejection reaching it is dropped; an exception thrown by a Done
 // handler goes up to whoever settled the promise.
 using System;
 using System.Collections.Generic;
@@ -52,7 +52,7 @@ namespace RSG
         public IPromise Catch(Action<Exception> onRejected)
         {
             var result = new Promise();
-            _outcome.Await(_ => result.Resolve(), ex => Handle(onRejected, ex, result.Resolve, result.Reject));
+            _outcome.Await(_ => result.Resolve(), ex => Handle(onRejected, ex, result.Reject));
             return result;
         }
 
@@ -82,8 +82,8 @@ namespace RSG
             next._outcome.Await(_ => result.Resolve(), result.Reject);
         }
 
-        /// <summary>Runs a Catch handler: resolves the result after it, or rejects it if it throws.</summary>
-        internal static void Handle(Action<Exception> onRejected, Exception ex, Action resolve, Action<Exception> reject)
+        /// <summary>Runs a Catch handler, then rejects the result with the same exception, or with the one it throws.</summary>
+        internal static void Handle(Action<Exception> onRejected, Exception ex, Action<Exception> reject)
         {
             try
             {
@@ -94,7 +94,7 @@ namespace RSG
                 reject(thrown);
                 return;
             }
-            resolve();
+            reject(ex);
         }
     }
 

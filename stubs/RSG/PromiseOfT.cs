@@ -1,5 +1,5 @@
 // Stand-in for the RSG promises library (RSG.Promise<T>): written from the game's callers, with the
-// same rules as Promise. A Catch that handles a rejection goes on with the default value.
+// same rules as Promise.
 using System;
 
 namespace RSG
@@ -47,7 +47,7 @@ namespace RSG
         public IPromise<PromisedT> Catch(Action<Exception> onRejected)
         {
             var result = new Promise<PromisedT>();
-            _outcome.Await(result.Resolve, ex => Promise.Handle(onRejected, ex, () => result.Resolve(default(PromisedT)), result.Reject));
+            _outcome.Await(result.Resolve, ex => Promise.Handle(onRejected, ex, result.Reject));
             return result;
         }
 

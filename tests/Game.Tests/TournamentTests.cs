@@ -161,6 +161,10 @@ public class TournamentTests
         Assert.Contains("Error: Failed to claim tournament prize on server. ", GameScene.Log);
         Assert.False(_tournament.Claimed);
         Assert.Equal(50, GameServer.Current.Spins);
+        Assert.Empty(GameScene.Get<TournamentsFxManager>().GetField<ClaimTournamentGiftsFxController>("_claimTournamentGiftsFx").GetField<Animator>("_animator").Triggers);
+        bool kept = false;
+        TournamentService().GetFirstTournament().Then(tournament => kept = true);
+        Assert.True(kept);
     }
 
     [Theory]

@@ -63,13 +63,18 @@ public class TutorialEndAndNameTests
         GameScene.Load();
         TutorialEndPopupView view = ShowTutorialEnd();
         GameServer.Current.ConnectionFailure = true;
+        bool giftClaimed = false;
+        JellyServiceLocator.GameplayEventBus.TutorialGiftClaimed += () => giftClaimed = true;
 
         view.OnClosePopupButtonClick();
         GameScene.Step(1f);
 
-        Assert.Equal("Tutorial end request failed", CrashReporting.Failures.Single().Message);
+        Assert.Equal(new[] { "Tutorial end request failed", "Tutorial end animation failed" }, CrashReporting.Failures.Select(failure => failure.Message));
         Assert.Contains("Error: Failed to claim tutorial end prize on server", GameScene.Log);
-        Assert.Equal(50, GameServer.Current.Spins);
+        Assert.Equal((50, "50"), (GameServer.Current.Spins, SpinBarText));
+        Assert.Empty(GameScene.Get<SpinsAnimation>().GetComponent<Animation>().PlayedClips);
+        Assert.False(giftClaimed);
+        Assert.False(view == null);
         Assert.Equal(25, LoginResponseContainer.LoginResponse.WheelTutorial.WheelTutorialEndSpins);
         Assert.DoesNotContain(GameScene.Log, line => line.StartsWith("Exception"));
     }

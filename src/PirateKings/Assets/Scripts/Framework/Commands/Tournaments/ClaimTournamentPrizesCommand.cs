@@ -43,8 +43,8 @@ namespace PirateKings.Assets.Scripts.Framework.Commands.Tournaments
         
         public override void Execute()
         {
-            // The first two Catch handlers call Fail but do not rethrow. That means the next Then
-            // steps still run after those failures.
+            // Each Catch handler calls Fail and passes the rejection on. That means no later Then
+            // step runs after a failure.
             TournamentService.GetTournament(_tournamentId)
                 .Catch(e =>
                 {

@@ -28,8 +28,8 @@ namespace PirateKings.Assets.Scripts.Framework.Commands.Tournaments
             Retain();
 
             TournamentService.GetFirstTournament()
-                .Then(ConsumePointsIfNecessary)
-                .Catch(ConsumeTournamentPointsCanceledWithNoTournament);
+                .Catch(ConsumeTournamentPointsCanceledWithNoTournament)
+                .Done(ConsumePointsIfNecessary);
         }
 
         private void ConsumeTournamentPointsCanceledWithNoTournament(Exception obj)

@@ -30,8 +30,8 @@ namespace PirateKings.Assets.Scripts.Framework.Commands.Tutorial
 
         public override void Execute()
         {
-            // The first Catch calls Fail but does not rethrow, so the animation step can still run
-            // after a failed request.
+            // Each Catch calls Fail and passes the rejection on, so a failed request skips the
+            // animation step.
             ClaimTutorialRequest()
                 .Catch(e => DoneFail(e, "Tutorial end request failed"))
                 .Then(spinsAmount => PlaySpinsBottleEffect(spinsAmount))

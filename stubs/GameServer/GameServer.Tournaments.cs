@@ -1,6 +1,6 @@
 // Stand-in for the game's server: the tournament the player is in (null: none). Attacks earn
 // points in it while it runs, its leaderboard ranks the scores beside the prize tiers, and once it
-// has ended the player claims the prize of his tier once.
+// has ended the player claims the prize of his tier once, into his gifts.
 using System.Collections.Generic;
 using System.Linq;
 using PirateKings.Assets.Scripts.Web_Service.ServerObjects.Responses;
@@ -75,10 +75,18 @@ namespace GameServerStandIn
                 return Refuse<ClaimTournamentResponse>(ErrorCodeType.InvalidRequest);
             }
 
+            // The prize arrives in the gift box, as one tournament gift.
             Tournament.Claimed = true;
-            foreach (TournamentValuableGift gift in PlayerPrize(Positions()))
+            List<TournamentValuableGift> prize = PlayerPrize(Positions());
+            if (prize.Count > 0)
             {
-                AddValuable(gift.Valuable, gift.Amount);
+                Gifts.Add(new GiftData
+                {
+                    GiftId = Tournament.Id + "-prize",
+                    From = new GiftSenderData(),
+                    Source = GiftData.SourceType.Tournament,
+                    Valuables = prize.Select(gift => new GiftValuableAmountData { Valuable = gift.Valuable, Amount = gift.Amount }).ToList(),
+                });
             }
 
             return Answer(new ClaimTournamentResponse());

@@ -7,6 +7,7 @@ using PirateKings.Framework;
 using PirateKings.Framework.Behaviours;
 using PirateKings.Framework.DataTypes;
 using PirateKings.Framework.Services;
+using PirateKings.Framework.Signals.Gifting;
 using PirateKings.Framework.Signals.Tournaments;
 using PirateKings.Framework.Views;
 using PirateKings.Game.MyPirateAvatar.Inventory;
@@ -34,7 +35,7 @@ public class TournamentTests
     public void TheSignalOpensTheLeaderboardWithTheTiersInRankOrderAndThePlayerMarked()
     {
         _tournament.Scores["key-jack"] = 10;
-        Load();
+        GameScene.Load();
 
         TournamentPopupView popup = Open();
 
@@ -64,7 +65,7 @@ public class TournamentTests
     {
         _tournament.Scores["key-jack"] = 10;
         _tournament.EndTime = 3;
-        Load();
+        GameScene.Load();
 
         TournamentPopupView popup = Open();
         Assert.Equal("00:00:03", Text(popup, "_remainingTimeText"));
@@ -82,7 +83,7 @@ public class TournamentTests
     [Fact]
     public void AnIneligiblePlayerSeesTheLockedViewWithTheEntryScore()
     {
-        Load();
+        GameScene.Load();
 
         TournamentPopupView popup = Open();
 
@@ -97,7 +98,7 @@ public class TournamentTests
     {
         _tournament.Scores["key-jack"] = 10;
         _tournament.EndTime = 0;
-        Load();
+        GameScene.Load();
         bool returned = false;
         JellyServiceLocator.GetSignal<TournamentClaimedReturnCrmNavSignal>().AddListener(() => returned = true);
 
@@ -109,7 +110,9 @@ public class TournamentTests
         GameScene.Step(1.2f);
 
         Assert.True(_tournament.Claimed);
-        Assert.Equal(75, GameServer.Current.Spins);
+        Assert.Equal(50, GameServer.Current.Spins);
+        GiftData gift = GameServer.Current.Gifts.Single(g => g.Source == GiftData.SourceType.Tournament);
+        Assert.Equal(new[] { (GiftValuableType.Spins, 25), (GiftValuableType.SlotCoin, 2) }, gift.Valuables.Select(v => (v.Valuable, v.Amount)));
         ClaimTournamentGiftsFxController fx = GameScene.Get<TournamentsFxManager>().GetField<ClaimTournamentGiftsFxController>("_claimTournamentGiftsFx");
         Animator animator = fx.GetField<Animator>("_animator");
         Assert.Equal(new[] { "claim" }, animator.Triggers);
@@ -127,10 +130,32 @@ public class TournamentTests
     }
 
     [Fact]
+    public void ATournamentEndingDuringPlayShowsTheClaimViewAndItsPrizeComesThroughTheGiftBox()
+    {
+        _tournament.Scores["key-jack"] = 200;
+        _tournament.EndTime = 20f;
+        GameScene.Load();
+        GameScene.StepUntil(() => Time.time >= 40f, 60f);
+
+        TournamentPopupView popup = Open();
+        Assert.True(popup.GetField<GameObject>("_claimPrizeView").activeSelf);
+        Assert.Equal(new[] { "YOU WON", "#1", "1M", "100" }, new[] { "_claimPrizeTitle", "_claimPrizePlayerRank", "_cashPrizeAmountText", "_spinsPrizeAmountText" }.Select(field => Text(popup, field)));
+        popup.OnClaimPrizeButtonClicked();
+        GameScene.Step(1.2f);
+        JellyServiceLocator.GetSignal<OpenGiftingViewSignal>().Dispatch("gift box");
+        GameScene.Step(0.1f);
+        JellyServiceLocator.GetSignal<ClaimGiftSignal>().Dispatch("tournament-1-prize");
+        GameScene.Step(0.1f);
+
+        Assert.Equal("1,010,000", GameScene.Get<GUIManager>().GetField<Text>("_cashText").text);
+        Assert.Equal("150", GameScene.Get<SpinBar>().GetField<TextMeshProUGUI>("_spinsText").text);
+    }
+
+    [Fact]
     public void ALostTournamentShowsNoPrizesAndClaimsWithoutTheEffect()
     {
         _tournament.EndTime = 0;
-        Load();
+        GameScene.Load();
         bool returned = false;
         JellyServiceLocator.GetSignal<TournamentClaimedReturnCrmNavSignal>().AddListener(() => returned = true);
 
@@ -151,7 +176,7 @@ public class TournamentTests
     {
         _tournament.Scores["key-jack"] = 10;
         _tournament.EndTime = 0;
-        Load();
+        GameScene.Load();
         TournamentPopupView popup = Open();
         GameServer.Current.ConnectionFailure = true;
 
@@ -179,7 +204,7 @@ public class TournamentTests
         {
             new TournamentLeaderboardPositionPrize { Name = "T", PositionOperator = positionOperator, PositionOperatorValue1 = value1, PositionOperatorValue2 = value2, GiftValuablesAmount = new List<TournamentValuableGift>() }
         };
-        Load();
+        GameScene.Load();
 
         Open();
 
@@ -189,7 +214,7 @@ public class TournamentTests
     [Fact]
     public void ConsumingPointsFliesTheSkullWithThemThenReachesTheCounter()
     {
-        Load();
+        GameScene.Load();
         bool reached = false;
         JellyServiceLocator.GetSignal<SkullReachedCounterSignal>().AddListener(() => reached = true);
         JellyServiceLocator.CkmClient.SpinWheel(SpinType.Normal, 1, null);
@@ -226,7 +251,7 @@ public class TournamentTests
             GameServer.Current.Tournament = null;
         }
 
-        Load();
+        GameScene.Load();
         bool reached = false;
         JellyServiceLocator.GetSignal<SkullReachedCounterSignal>().AddListener(() => reached = true);
 
@@ -238,13 +263,6 @@ public class TournamentTests
         Assert.Equal(noTournament, GameScene.Log.Contains("Log: Consume points: Can't find tournament"));
     }
 
-    // The scene, with the row prefab's tier styles as the scene file sets them.
-    private static void Load()
-    {
-        GameScene.Load();
-        GameObject prefab = (GameObject)GameScene.Get<PopupPrefabsHolder>().GetPopupIntantiateData(PopupNamesType.Tournament).PrefabObject;
-        prefab.GetComponentInChildren<TournamentLeaderboardItemView>(true).SetField("_tiersViewData", Enumerable.Range(0, 4).Select(i => new TierViewData { TierId = i, ShowCup = i < 3 }).ToArray());
-    }
 
     private static TournamentPopupView Open()
     {

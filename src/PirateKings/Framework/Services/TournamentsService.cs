@@ -6,15 +6,18 @@ using PirateKings.Assets.Scripts.Web_Service.ServerObjects.Responses;
 using PirateKings.Framework.DataTypes.Tournaments;
 using PirateKings.Framework.Signals.Tournaments;
 using RSG;
+using UnityEngine;
 
 namespace PirateKings.Framework.Services
 {
     // The player's tournaments, fetched from the server after login. Actions answered with
     // tournament points add them to the score; they stay unconsumed until the skull effect reaches
-    // the counter.
+    // the counter. The remaining time counts down from the end moment learned then; a running
+    // tournament whose end has passed is finished, not claimed.
     public class TournamentsService : ITournamentsService
     {
         private List<Tournament> _tournaments = new List<Tournament>();
+        private readonly Dictionary<Tournament, float> _endTimes = new Dictionary<Tournament, float>();
 
         public bool IsInitialized { get; private set; }
 
@@ -38,6 +41,7 @@ namespace PirateKings.Framework.Services
                 }
 
                 _tournaments = response.Tournaments;
+                _tournaments.ForEach(t => _endTimes[t] = Time.time + t.RemainingSeconds);
                 IsInitialized = true;
                 Initialized.SafeInvoke();
             });
@@ -80,8 +84,17 @@ namespace PirateKings.Framework.Services
             return GetTournament(tournamentId).Then(t => { _tournaments.Remove(t); });
         }
 
-        private static IPromise<Tournament> ToPromise(Tournament tournament)
+        private IPromise<Tournament> ToPromise(Tournament tournament)
         {
+            if (tournament != null)
+            {
+                tournament.RemainingSeconds = (long)Math.Max(0, Math.Ceiling(_endTimes[tournament] - Time.time));
+                if (tournament.RemainingSeconds == 0 && tournament.State == TournamentStateType.Running)
+                {
+                    tournament.State = TournamentStateType.FinishedNotClaimed;
+                }
+            }
+
             return tournament != null
                 ? Promise<Tournament>.Resolved(tournament)
                 : Promise<Tournament>.Rejected(new Exception("Tournament not found"));

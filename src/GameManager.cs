@@ -1,8 +1,10 @@
+using PirateKings.GUI.Popups.FirstAvatarPopup;
 using UnityEngine;
 
 public class GameManager : JellySingleton<GameManager, GameManager>
 {
     [SerializeField] private bool _canUseCheat;
+    [SerializeField] private AvatarEnterNamePopup _enterNamePopup;
 
     public bool IsInit { get; private set; }
     public bool CanUseCheat
@@ -28,10 +30,18 @@ public class GameManager : JellySingleton<GameManager, GameManager>
     {
     }
 
-    // Called by the game context once the login answer is in: the wheel and the bar show the player.
+    // Called by the game context once the login answer is in: the wheel and the bar show the player;
+    // a player who has not entered a name yet gets the name popup and the tutorial from its start.
     public void OnLoggedIn()
     {
         IsInit = true;
+        bool enterName = !SaveManager.GetIsEnterNameTutorialDone(LoginResponseContainer.LoginResponse.Key);
+        JellySingletonHolder<TutorialManager, TutorialManager>.Instance.Begin(enterName);
+        _enterNamePopup.gameObject.SetActive(enterName);
+        if (enterName)
+        {
+            _enterNamePopup.Show(null);
+        }
         JellySingletonHolder<Wheel, Wheel>.Instance.ShowEconomy();
         JellySingletonHolder<SpinBar, SpinBar>.Instance.UpdateSpinsBarVisual(Spins);
         JellySingletonHolder<GUIManager, GUIManager>.Instance.UpdateShields(JellyServiceLocator.CkmClient.LatestPlayerImage.Shields, false);

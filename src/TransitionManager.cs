@@ -19,13 +19,19 @@ public class TransitionManager : JellySingleton<TransitionManager, TransitionMan
     }
 
     // The new state holds once the transition time has passed; the end is reported before the
-    // caller's own callback runs.
+    // caller's own callback runs. Back at the wheel from an island view, leaving that view is
+    // reported first, as an end in Out.
     public IEnumerator TransitionTo(TransitionState target, TransitionTrigger trigger, Action onComplete)
     {
         IsTransitioning = true;
         yield return new WaitForSeconds(_transitionTime);
+        bool leftIslandView = target == TransitionState.Wheel && CurrentState != TransitionState.Wheel;
         CurrentState = target;
         IsTransitioning = false;
+        if (leftIslandView)
+        {
+            OnTransitionEnd.SafeInvoke(TransitionState.Out);
+        }
         OnTransitionEnd.SafeInvoke(target);
         onComplete.SafeInvoke();
     }

@@ -24,7 +24,10 @@ namespace GameServerStandIn
         public Random Random = new Random(1);
         public readonly List<(string Name, object[] Args)> Requests = new List<(string Name, object[] Args)>();
 
-        public string LoginKey = "login-key-1";
+        private static int _worlds;
+
+        // Each world's player is new to the device: his key is one it has not saved anything for.
+        public string LoginKey = "login-key-" + ++_worlds;
         public int Spins = 50;
         public int TotalSpins = 10;
         public int MaxShields = 3;

@@ -115,6 +115,24 @@ public class AttackTests
         Assert.False(doubleHit.IsActive);
     }
 
+    // On the island that opens the button ring, the ring's tutorial waits for the stored attack
+    // to end and starts back at the wheel.
+    [Fact]
+    public void BackAtTheWheelFromAStoredAttackTheSpecialWheelTutorialStarts()
+    {
+        GameServer.Current.WheelsData.SpecialWheelsIslandlevel = 1;
+        Load("Mary Read", stored: true);
+        GameScene.StepUntil(() => TargetsShown);
+        Fire(IslandItemType.Ships);
+        Assert.Equal(InputMode.GuiOnly, JellyServiceLocator.InputManager.CurrentInputMode);
+
+        Popup.Hide();
+        GameScene.StepUntil(() => AtWheel);
+
+        Assert.Equal(InputMode.None, JellyServiceLocator.InputManager.CurrentInputMode);
+        Assert.True(WheelAnimationManager.Instance.IsPlaying(WheelAnimationType.Spins));
+    }
+
     // A lost connection or a victim whose island changed since the spin shows the targets again;
     // the next tap hits.
     [Theory]

@@ -79,12 +79,62 @@ public class TutorialEndAndNameTests
         Assert.DoesNotContain(GameScene.Log, line => line.StartsWith("Exception"));
     }
 
+    // A player whose name is not done for the login key gets the popup and the tutorial from the
+    // name; a returning one neither.
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void TheLoginShowsTheNamePopupUntilTheNameIsDone(bool nameDone)
+    {
+        SaveManager.SetIsEnterNameTutorialDone(GameServer.Current.LoginKey, nameDone);
+        GameScene.Boot();
+        GameScene.Load();
+
+        Assert.Equal(!nameDone, NamePopup.gameObject.activeSelf);
+        Assert.Equal(!nameDone, NamePopup.GetField<Text>("_errorTxtBox").text == PirateKingStrings.ChangeName.NameRules);
+        Assert.Equal(nameDone ? TutorialManager.TutorialState.Ended : TutorialManager.TutorialState.EnterName, TutorialManager.Instance.CurrentState);
+    }
+
+    [Fact]
+    public void TheRedButtonSpinEndsTheTutorialAndOpensItsRewardPopupOnceTheWheelStops()
+    {
+        GameServer.Current.CheatSlot = 0;
+        GameScene.Boot();
+        GameScene.Load();
+        NamePopup.ButtonGuiSkip();
+        GameScene.Step(0.2f);
+
+        GameScene.Get<Button>().OnTouch();
+        Input.SetMouseButtonUp(0);
+        GameScene.Step(0.5f);
+        Assert.Equal(TutorialManager.TutorialState.Ended, TutorialManager.Instance.CurrentState);
+        Assert.Null(GameScene.View.GetComponentInChildren<TutorialEndPopupView>());
+        GameScene.StepUntil(() => !GameScene.Get<Button>().IsSpinning);
+
+        Assert.Equal("25", GameScene.View.GetComponentInChildren<TutorialEndPopupView>().GetField<TextMeshProUGUI>("_spinsAmountLabel").text);
+    }
+
+    [Fact]
+    public void AFacebookPlayersSaveSendsTheShownNameWithTheChosenAvatar()
+    {
+        GameServer.Current.Player.FBID = 4242;
+        GameServer.Current.Player.Name = "Jo";
+        GameScene.Boot();
+        GameScene.Load();
+        NamePopup.GetField<FirstAvatarButtonController>("_firstAvatarButtonController").OnRightAvatarClicked();
+
+        NamePopup.ButtonGuiSave();
+        GameScene.Step(0.2f);
+
+        Assert.Equal(new[] { "EnterName Jo", "SetPirateAvatar 2_common_pirate_avatar" }, GameServer.Current.Requests.SkipWhile(r => r.Name != "EnterName").Select(r => r.Name + " " + r.Args[0]));
+        Assert.True(NamePopup == null);
+    }
+
     [Fact]
     public void ASavedNameAndAvatarReachTheServerTheGameAndTheSaveAndClose()
     {
         GameScene.Boot();
         GameScene.Load();
-        NamePopup.Show(null);
         NamePopup.GetField<EnterPirateName>("_enterPirateName").OnNameChanged("Redbeard");
         NamePopup.GetField<FirstAvatarButtonController>("_firstAvatarButtonController").OnRightAvatarClicked();
 
@@ -98,7 +148,7 @@ public class TutorialEndAndNameTests
         Assert.Equal("Redbeard", GameManager.Instance.PlayerMetadata.Name);
         Assert.Equal("Redbeard", SaveManager.RegularUserName);
         Assert.Equal("Redbeard", SaveManager.LastPlayerName);
-        Assert.True(SaveManager.GetIsEnterNameTutorialDone("login-key-1"));
+        Assert.True(SaveManager.GetIsEnterNameTutorialDone(GameServer.Current.LoginKey));
         Assert.Equal(TutorialManager.TutorialState.PressRedButton, TutorialManager.Instance.CurrentState);
         Assert.Contains("[Main] Sending player info: name: Redbeard, avatar: 2_common_pirate_avatar, skipped: False", JellyServiceLocator.TraceLogManager.Entries);
         Assert.True(NamePopup == null);
@@ -112,7 +162,6 @@ public class TutorialEndAndNameTests
         GameScene.Boot();
         GameScene.Load();
         NamePopup.SetField("_errorMessageColor", Color.black);
-        NamePopup.Show(null);
         Text errorBox = NamePopup.GetField<Text>("_errorTxtBox");
         EnterPirateName field = NamePopup.GetField<EnterPirateName>("_enterPirateName");
         field.OnNameChanged(name);
@@ -136,7 +185,6 @@ public class TutorialEndAndNameTests
     {
         GameScene.Boot();
         GameScene.Load();
-        NamePopup.Show(null);
         NamePopup.GetField<EnterPirateName>("_enterPirateName").OnNameChanged("Al");
 
         NamePopup.ButtonGuiSave();
@@ -154,7 +202,6 @@ public class TutorialEndAndNameTests
         GameServer.Current.Player.Name = currentName;
         GameScene.Boot();
         GameScene.Load();
-        NamePopup.Show(null);
 
         NamePopup.ButtonGuiSkip();
         GameScene.Step(0.2f);

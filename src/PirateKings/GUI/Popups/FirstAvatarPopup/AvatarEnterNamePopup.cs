@@ -184,16 +184,17 @@ namespace PirateKings.GUI.Popups.FirstAvatarPopup
 		}
 
 		/// <summary>
-		/// The save button: a valid name is followed by the chosen avatar, whose answer closes the popup.
+		/// The save button: a valid name (the shown one for a Facebook player) is followed by the
+		/// chosen avatar, whose answer closes the popup.
 		/// </summary>
 		public void ButtonGuiSave()
 		{
-			if (_enterPirateName.Name.Length < MIN_NAME_LENGTH)
+			if (_isNameSelectionRequired && _enterPirateName.Name.Length < MIN_NAME_LENGTH)
 			{
 				return;
 			}
 			_isSkipped = false;
-			_newPlayersName = _enterPirateName.Name;
+			_newPlayersName = _isNameSelectionRequired ? _enterPirateName.Name : _randomName;
 			IsSendingData = true;
 			TraceLogPlayerInfoSending();
 			JellyServiceLocator.CkmClient.EnterName(_newPlayersName, response =>

@@ -2,6 +2,7 @@
 // Resources and SceneManager, with the setters a host uses in their place.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -18,9 +19,18 @@ namespace UnityEngine
         private static readonly HashSet<object> Down = new HashSet<object>();
         private static readonly HashSet<object> Up = new HashSet<object>();
 
+        public static Vector3 mousePosition { get; private set; }
+
+        public static bool GetMouseButtonDown(int button) => Down.Contains(button);
         public static bool GetMouseButtonUp(int button) => Up.Contains(button);
         public static bool GetKeyDown(KeyCode key) => Down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => Up.Contains(key);
+
+        public static void SetMouseButtonDown(int button, Vector3 position)
+        {
+            mousePosition = position;
+            Press(button);
+        }
 
         public static void SetMouseButtonUp(int button) => Release(button);
         public static void SetKeyDown(KeyCode key) => Press(key);
@@ -175,22 +185,75 @@ namespace UnityEngine
 
         public Vector3 ScreenToWorldPoint(Vector3 position) => position;
         public Vector3 WorldToScreenPoint(Vector3 position) => position;
+        // From the point, the way the camera looks.
+        public Ray ScreenPointToRay(Vector3 position) => new Ray(position, transform.forward);
+    }
+
+    public struct Ray
+    {
+        public Ray(Vector3 origin, Vector3 direction)
+        {
+            this.origin = origin;
+            this.direction = direction.normalized;
+        }
+
+        public Vector3 origin { get; }
+        public Vector3 direction { get; }
     }
 
     public struct RaycastHit
     {
         public Vector3 point { get; internal set; }
         public Vector3 normal { get; internal set; }
+        public Collider collider { get; internal set; }
     }
 
     public static class Physics
     {
-        // Nothing is ever hit.
+        // Hits the nearest enabled collider on an active object that the ray passes through (or
+        // starts inside, at its origin); a collider's bounds are a box of its transform's scale
+        // around its position.
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
         {
             hitInfo = default;
-            return false;
+            direction = direction.normalized;
+            var nearest = float.PositiveInfinity;
+            float[] from = { origin.x, origin.y, origin.z }, way = { direction.x, direction.y, direction.z };
+            foreach (var go in Engine.objects)
+            {
+                foreach (var collider in go.activeInHierarchy ? go.components.OfType<Collider>() : Enumerable.Empty<Collider>())
+                {
+                    Vector3 center = collider.transform.position, scale = collider.transform.localScale;
+                    float[] min = { center.x - Math.Abs(scale.x) / 2, center.y - Math.Abs(scale.y) / 2, center.z - Math.Abs(scale.z) / 2 };
+                    float[] max = { center.x + Math.Abs(scale.x) / 2, center.y + Math.Abs(scale.y) / 2, center.z + Math.Abs(scale.z) / 2 };
+                    float enter = 0f, exit = float.PositiveInfinity;
+                    var normal = Vector3.zero;
+                    for (var axis = 0; axis < 3 && enter <= exit; axis++)
+                    {
+                        if (Math.Abs(way[axis]) < 1e-6f)
+                        {
+                            exit = from[axis] < min[axis] || from[axis] > max[axis] ? -1f : exit;
+                            continue;
+                        }
+                        float near = ((way[axis] > 0 ? min : max)[axis] - from[axis]) / way[axis], far = ((way[axis] > 0 ? max : min)[axis] - from[axis]) / way[axis];
+                        if (near > enter)
+                        {
+                            enter = near;
+                            normal = new Vector3(axis == 0 ? -Math.Sign(way[0]) : 0, axis == 1 ? -Math.Sign(way[1]) : 0, axis == 2 ? -Math.Sign(way[2]) : 0);
+                        }
+                        exit = Math.Min(exit, far);
+                    }
+                    if (collider.enabled && enter <= exit && enter < nearest)
+                    {
+                        nearest = enter;
+                        hitInfo = new RaycastHit { point = origin + direction * enter, normal = normal, collider = collider };
+                    }
+                }
+            }
+            return hitInfo.collider is not null;
         }
+
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray.origin, ray.direction, out hitInfo);
     }
 
     public static class Resources

@@ -61,7 +61,7 @@ public class AttackTests
     {
         Load("Mary Read");
 
-        GameScene.Get<Button>().OnTouch();
+        GameScene.TouchButton();
         GameScene.StepUntil(() => TargetsShown);
 
         Assert.Equal(TransitionManager.TransitionState.Attack, TransitionManager.Instance.CurrentState);
@@ -141,7 +141,7 @@ public class AttackTests
     public void AFailedShotShowsTheTargetsAgain(bool islandChanged, string gold)
     {
         Load("Mary Read");
-        GameScene.Get<Button>().OnTouch();
+        GameScene.TouchButton();
         GameScene.StepUntil(() => TargetsShown);
         GameServer.Current.ConnectionFailure = !islandChanged;
         GameServer.Current.Others[0].Island = GameServer.NewIsland(islandChanged ? 2 : 1);
@@ -163,7 +163,7 @@ public class AttackTests
         GameServer.Current.Variables.auto_spin_min_island_level = 1;
         GameServer.Current.Variables.auto_spin_show_tutorial_popup = false;
         Load("Mary Read");
-        GameScene.Get<Button>().OnTouch();
+        GameScene.TouchButton();
         GameScene.StepUntil(() => TargetsShown);
         Fire(IslandItemType.Ships);
 

@@ -185,7 +185,7 @@ public class ShieldTests
         Assert.Equal("10,000", cash.text);
 
         GameServer.Current.CheatSlot = 3;
-        GameScene.Get<Button>().OnTouch();
+        GameScene.TouchButton();
         Input.SetMouseButtonUp(0);
         GameScene.StepUntil(() => GameServer.Current.Requests.Any(request => request.Name == "SpinWheel") && !GameScene.Get<Button>().IsSpinning);
         GameScene.Step(0.8f);
@@ -230,7 +230,7 @@ public class ShieldTests
     private static void SpinShield()
     {
         GameServer.Current.CheatSlot = 4;
-        GameScene.Get<Button>().OnTouch();
+        GameScene.TouchButton();
         Input.SetMouseButtonUp(0);
         GameScene.StepUntil(() => GameServer.Current.Requests.Any(request => request.Name == "SpinWheel") && !GameScene.Get<Button>().IsSpinning);
     }

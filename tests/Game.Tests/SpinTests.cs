@@ -39,7 +39,7 @@ public class SpinTests
     // A touch on the pirate button, released on the next frame.
     private void Tap()
     {
-        ((ITouchable)_button).OnTouch();
+        GameScene.TouchButton();
         Input.SetMouseButtonUp(0);
         GameScene.Step(GameScene.Frame);
     }
@@ -71,6 +71,27 @@ public class SpinTests
         Assert.Equal(InputMode.All, JellyServiceLocator.InputManager.CurrentInputMode);
         Assert.Equal(new[] { "ButtonClick", "ButtonRelease" }, Clips);
         Assert.Contains("Spins", GameScene.Get<SpinsAnimation>().GetComponent<Animation>().PlayedClips);
+    }
+
+    // A touch away from the button, or on it while input is locked to nothing (as in an attack),
+    // reaches nothing; on it once unlocked, it spins.
+    [Fact]
+    public void OnlyATouchOnTheButtonWhileWorldInputIsAllowedSpins()
+    {
+        Load();
+        Input.SetMouseButtonDown(0, new Vector3(100f, 900f, 0f));
+        Input.SetMouseButtonUp(0);
+        GameScene.Step(0.5f);
+        InputLockObject attackLock = JellyServiceLocator.InputManager.LockInput(new InputLockRequest(InputMode.None, "Attack", "Begin Attack Sequence"));
+        Tap();
+        GameScene.Step(0.5f);
+        Assert.Equal(0, SpinRequests);
+
+        JellyServiceLocator.InputManager.UnlockInput(attackLock);
+        Tap();
+        GameScene.Step(0.5f);
+
+        Assert.Equal(1, SpinRequests);
     }
 
     [Theory]
@@ -134,6 +155,8 @@ public class SpinTests
     {
         GameServer.Current.Spins = 1;
         GameServer.Current.Variables.is_out_of_spins_funnel_enabled = funnel;
+        // Claimed before, so no reward popup holds the touches once the tutorial ends.
+        GameServer.Current.WheelTutorial = null;
         Load();
         bool dispatched = false;
         JellyServiceLocator.GetSignal<OutOfSpinsTriggerFunnelSignal>().AddListener(() => dispatched = true);
@@ -167,7 +190,7 @@ public class SpinTests
         PirateButtonAutoSpinEffect effect = _button.GetField<PirateButtonAutoSpinEffect>("_buttonAutoSpinEffect");
         effect.SetField("_ignitedSetting", new PirateButtonShaderSetting { bloom = 1f });
 
-        ((ITouchable)_button).OnTouch();
+        GameScene.TouchButton();
         GameScene.Step(1f);
         float halfIgnited = effect.GetField<PirateButtonHSV>("_buttonHsv").GetShaderSetting().bloom;
         GameScene.Step(0.6f);
@@ -197,7 +220,7 @@ public class SpinTests
         PirateButtonHSV hsv = _button.GetField<PirateButtonAutoSpinEffect>("_buttonAutoSpinEffect").GetField<PirateButtonHSV>("_buttonHsv");
         _button.GetField<PirateButtonAutoSpinEffect>("_buttonAutoSpinEffect").SetField("_ignitedSetting", new PirateButtonShaderSetting { bloom = 1f });
 
-        ((ITouchable)_button).OnTouch();
+        GameScene.TouchButton();
         GameScene.Step(1.6f);
         Assert.True(Running && Background.activeSelf);
         Input.SetMouseButtonUp(0);

@@ -104,7 +104,7 @@ public class TutorialEndAndNameTests
         NamePopup.ButtonGuiSkip();
         GameScene.Step(0.2f);
 
-        GameScene.Get<Button>().OnTouch();
+        GameScene.TouchButton();
         Input.SetMouseButtonUp(0);
         GameScene.Step(0.5f);
         Assert.Equal(TutorialManager.TutorialState.Ended, TutorialManager.Instance.CurrentState);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace PirateKings.Input
@@ -5,6 +6,8 @@ namespace PirateKings.Input
     public interface ILegacyInputManager
     {
         InputMode CurrentInputMode { get; }
+        List<GameObject> ModalObjects { get; }
+        bool ModalIncludesChildren { get; }
         InputLockObject LockInput(InputLockRequest request);
         void UnlockInput(InputLockObject lockObject);
         void SetModal(params GameObject[] objects);

@@ -39,6 +39,7 @@ namespace UniRx
             if (_runner == null)
             {
                 _runner = new GameObject("UniRxFrameScheduler").AddComponent<Runner>();
+                UnityEngine.Object.DontDestroyOnLoad(_runner.gameObject);
             }
             var item = new Item(Time.time + dueTime.TotalSeconds, () => action(this, state));
             _items.Add(item);

@@ -12,6 +12,8 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<Timer> timers = new List<Timer>();
+        // The root objects of the scene being left, destroyed as the next frame starts.
+        internal static readonly List<GameObject> leaving = new List<GameObject>();
         private static readonly Dictionary<(Type, string, int), MethodInfo> Methods = new Dictionary<(Type, string, int), MethodInfo>();
 
         internal sealed class Timer
@@ -25,6 +27,8 @@ namespace UnityEngine
         public static void Step(float deltaTime)
         {
             Time.Advance(deltaTime);
+            leaving.ForEach(Destroy);
+            leaving.Clear();
             var live = new List<Component>();
             foreach (var go in objects.ToArray())
             {
@@ -85,6 +89,7 @@ namespace UnityEngine
                 Destroy(go);
             }
             objects.Clear();
+            leaving.Clear();
             coroutines.Clear();
             timers.Clear();
             Application.Reset();

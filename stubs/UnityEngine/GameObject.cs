@@ -8,7 +8,7 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         private bool _active = true;
-        internal bool dying;
+        internal bool dying, keptOnLoad;
 
         public GameObject() : this("New Game Object")
         {

@@ -264,7 +264,8 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    // Records the requested scenes for the host, which builds them; destroys nothing.
+    // Records the requested scenes for the host, which builds them. The scene being left goes on
+    // the next frame: its root objects, with their children, unless kept with DontDestroyOnLoad.
     public static class SceneManager
     {
         public static List<int> RequestedBuildIndices { get; } = new List<int>();
@@ -272,6 +273,7 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
         {
             RequestedBuildIndices.Add(sceneBuildIndex);
+            Engine.leaving.AddRange(Engine.objects.FindAll(go => go.transform.parent is null && !go.keptOnLoad));
             return new AsyncOperation();
         }
     }

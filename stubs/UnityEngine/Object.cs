@@ -83,8 +83,10 @@ namespace UnityEngine
             Engine.Later(null, null, t, () => Engine.Destroy(obj));
         }
 
+        // Keeps the object through the next scene loads.
         public static void DontDestroyOnLoad(Object target)
         {
+            (target as GameObject ?? ((Component)target).gameObject).keptOnLoad = true;
         }
 
         private static T Clone<T>(T original, Action<Transform> place) where T : Object

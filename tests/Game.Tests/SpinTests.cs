@@ -188,7 +188,6 @@ public class SpinTests
         AllowAutoSpin(tutorialPopup, minLevel);
         Load();
         PirateButtonAutoSpinEffect effect = _button.GetField<PirateButtonAutoSpinEffect>("_buttonAutoSpinEffect");
-        effect.SetField("_ignitedSetting", new PirateButtonShaderSetting { bloom = 1f });
 
         GameScene.TouchButton();
         GameScene.Step(1f);
@@ -218,7 +217,6 @@ public class SpinTests
         AllowAutoSpin(false);
         Load();
         PirateButtonHSV hsv = _button.GetField<PirateButtonAutoSpinEffect>("_buttonAutoSpinEffect").GetField<PirateButtonHSV>("_buttonHsv");
-        _button.GetField<PirateButtonAutoSpinEffect>("_buttonAutoSpinEffect").SetField("_ignitedSetting", new PirateButtonShaderSetting { bloom = 1f });
 
         GameScene.TouchButton();
         GameScene.Step(1.6f);

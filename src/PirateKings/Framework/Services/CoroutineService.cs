@@ -62,6 +62,8 @@ namespace PirateKings.Framework.Services
             if (_runner == null)
             {
                 _runner = new GameObject("CoroutineService").AddComponent<Runner>();
+                // Kept through scene loads, with the coroutines it runs.
+                UnityEngine.Object.DontDestroyOnLoad(_runner.gameObject);
                 _runner.StartCoroutine(TickEachSecond());
             }
             return _runner;

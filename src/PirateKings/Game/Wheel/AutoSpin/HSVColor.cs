@@ -1,8 +1,10 @@
+using System;
 using UnityEngine;
 
 namespace PirateKings.Game.Wheel.AutoSpin
 {
     // Hue, saturation and value adjustment of the button's shader.
+    [Serializable]
     public struct HSVColor
     {
         public float h;

@@ -1,5 +1,8 @@
+using System;
+
 namespace PirateKings.Game.Wheel.AutoSpin
 {
+    [Serializable]
     public struct PirateButtonShaderSetting
     {
         public float bloom;

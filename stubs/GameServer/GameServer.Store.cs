@@ -1,6 +1,7 @@
 // Stand-in for the game's server: the store products and the special offer the login answer
 // carries, and the grant of a purchase the app store was paid for: the product's items are added
-// to the player; a one-time offer is then no longer offered.
+// to the player; a one-time offer is then no longer offered, and an offer past its end time is
+// no longer on sale.
 using System;
 using System.Collections.Generic;
 using PirateKings.Framework.DataTypes.Store;
@@ -37,6 +38,11 @@ namespace GameServerStandIn
             List<BundleItem> items;
             if (SpecialOffer != null && SpecialOffer.PackageId == productId)
             {
+                if (SpecialOffer.EndTimeUtc <= DateTime.UtcNow)
+                {
+                    return Refuse<InAppPurchaseResponse>(ErrorCodeType.InvalidRequest);
+                }
+
                 items = SpecialOffer.Items;
                 if (SpecialOffer.IsOneTimeOffer)
                 {

@@ -197,32 +197,40 @@ public class GiftsShareCloseTests
     public void ThePopupManagerOpensEachPopupOnceFromItsPrefabAndTheViewsShowWhatTheyAreGiven()
     {
         PopupManager popups = GameScene.Get<PopupManager>();
-        popups.ShowPopup(PopupNamesType.Statistics, new GameStatisticsData(new Statistics()));
-        popups.ShowPopup(PopupNamesType.Statistics, new GameStatisticsData(new Statistics()));
         popups.ShowPopup(PopupNamesType.WatchVideo, new EmptyPopupData());
-        StatisticsPopupView statistics = GameScene.View.GetComponentInChildren<StatisticsPopupView>();
+        popups.ShowPopup(PopupNamesType.WatchVideo, new EmptyPopupData());
         WatchVideoPopupView watchVideo = GameScene.View.GetComponentInChildren<WatchVideoPopupView>();
         List<string> clicks = new List<string>();
-        statistics.CloseClicked += () => clicks.Add("statistics close");
         watchVideo.WatchVideoButtonClicked += () => clicks.Add("watch");
         watchVideo.CloseButtonClicked += () => clicks.Add("video close");
 
-        statistics.ApplyStatistics(new Statistics
-        {
-            GlobalCashSum = 1234567, Attacks = new ActionStatistics { Blocked = 1, Damaged = 2, Destroyed = 3 }, Defends = new ActionStatistics { Destroyed = 9 },
-            TimesStolen = 12345, CashFromChestSum = 500
-        });
-        statistics.CloseButtonClickHandler();
         watchVideo.WatchVideoButtonClickHandler();
         watchVideo.CloseButtonClickHandler();
         watchVideo.SetWatchButtonActiveState(false);
 
-        Assert.Equal(new[] { "$1,234,567", "2", "9", "12345", "$500" }, new[] { "_globalCashSumText", "_attacksDamagedText", "_defendsDestroyedText", "_timesStolenText", "_cashFromChestSumText" }
-            .Select(label => statistics.GetField<Text>(label).text));
-        Assert.Equal(new[] { "statistics close", "watch", "video close" }, clicks);
+        Assert.Equal(new[] { "watch", "video close" }, clicks);
         Assert.False(watchVideo.GetField<UnityEngine.UI.Button>("WatchVideoButton").enabled);
-        Assert.Equal(2, GameScene.Get<PopupPrefabsHolder>().GetPopupIntantiateData(PopupNamesType.Statistics).PopupLayer.childCount);
+        Assert.Equal(1, GameScene.Get<PopupPrefabsHolder>().GetPopupIntantiateData(PopupNamesType.WatchVideo).PopupLayer.childCount);
         Assert.Null(GameScene.Get<PopupPrefabsHolder>().GetPopupIntantiateData((PopupNamesType)(-1)));
+    }
+
+    [Fact]
+    public void TheStatisticsPopupShowsItsStatisticsAndItsCloseButtonClosesIt()
+    {
+        PopupManager popups = GameScene.Get<PopupManager>();
+        popups.ShowPopup(PopupNamesType.Statistics, new GameStatisticsData(new Statistics
+        {
+            GlobalCashSum = 9876543, Attacks = new ActionStatistics { Blocked = 1, Damaged = 2, Destroyed = 3 }, Defends = new ActionStatistics { Destroyed = 9 },
+            TimesStolen = 12345, CashFromChestSum = 500
+        }));
+        StatisticsPopupView statistics = GameScene.View.GetComponentInChildren<StatisticsPopupView>();
+        Assert.Equal(new[] { "$9,876,543", "2", "9", "12345", "$500" }, new[] { "_globalCashSumText", "_attacksDamagedText", "_defendsDestroyedText", "_timesStolenText", "_cashFromChestSumText" }
+            .Select(label => statistics.GetField<Text>(label).text));
+
+        statistics.CloseButtonClickHandler();
+
+        Assert.True(statistics == null);
+        Assert.False(popups.GetField<GameObject>("_background").activeSelf);
     }
 
     private static void OpenGifting()

@@ -82,14 +82,21 @@ public class StoreTests
         Assert.Equal(InputMode.All, InputMode);
     }
 
-    // Unpaid (the app store's default), refused by the app store, or paid but the server is out of
-    // reach: nothing is granted and input is given back; only a failure says so.
+    // Unpaid (the app store's default), refused by the app store, paid but the server is out of
+    // reach, or paid for an offer that ended: nothing is granted and input is given back; only a
+    // failure says so.
     [Theory]
     [InlineData(AppStore.Outcome.Cancelled, false, null)]
     [InlineData(AppStore.Outcome.Failed, false, PirateKingStrings.SimpleTextPopup.PurchaseFailure)]
     [InlineData(AppStore.Outcome.Paid, true, PirateKingStrings.SimpleTextPopup.PurchaseFailure)]
-    public void AnUngrantedPurchaseUnlocksInputAndGrantsNothing(AppStore.Outcome outcome, bool serverDown, string message)
+    [InlineData(AppStore.Outcome.Paid, false, PirateKingStrings.SimpleTextPopup.PurchaseFailure, true)]
+    public void AnUngrantedPurchaseUnlocksInputAndGrantsNothing(AppStore.Outcome outcome, bool serverDown, string message, bool offerEnded = false)
     {
+        if (offerEnded)
+        {
+            GameServer.Current.SpecialOffer.EndTimeUtc = DateTime.UtcNow.AddSeconds(-10);
+        }
+
         GameScene.Boot();
         GameScene.Load();
         if (outcome != AppStore.Outcome.Cancelled)

@@ -107,6 +107,7 @@ namespace PirateKings.Assets.Scripts.Framework.BootStrapper
             mediationBinder.Bind<TournamentPopupView>().To<TournamentPopupMediator>();
             mediationBinder.Bind<TutorialEndPopupView>().To<TutorialEndPopupMediator>();
             mediationBinder.Bind<SendShieldToFriendView>().To<SendShieldToFriendMediator>();
+            mediationBinder.Bind<StatisticsPopupView>().To<StatisticsPopupMediator>();
         }
 
         public override void Launch()

@@ -109,9 +109,7 @@ public class RingTests
         GameScene.Step(3f);
         Assert.Equal(52, GameManager.Instance.Spins);
         Assert.Equal(InputMode.UGuiOnly, InputMode);
-        GameScene.TouchButton();
-        Input.SetMouseButtonUp(0);
-        GameScene.Step(0.2f);
+        PressButton();
         Assert.DoesNotContain(GameServer.Current.Requests, request => request.Name == "SpinWheel");
         Animation hand = GameScene.Get<TutorialAssets>().GetField<Animation>("_hand");
         Assert.Contains("SwipeToSwitchSpecialWheelMode", hand.PlayedClips);

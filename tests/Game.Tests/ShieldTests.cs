@@ -184,10 +184,7 @@ public class ShieldTests
         Text cash = GameScene.Get<GUIManager>().GetField<Text>("_cashText");
         Assert.Equal("10,000", cash.text);
 
-        GameServer.Current.CheatSlot = 3;
-        GameScene.TouchButton();
-        Input.SetMouseButtonUp(0);
-        GameScene.StepUntil(() => GameServer.Current.Requests.Any(request => request.Name == "SpinWheel") && !GameScene.Get<Button>().IsSpinning);
+        Spin(3);
         GameScene.Step(0.8f);
 
         CashKingBar bar = GameScene.Get<CashKingBar>();
@@ -225,11 +222,16 @@ public class ShieldTests
         Load();
     }
 
-    // A press and release of the pirate button on a wheel that lands on its shield slot, until the
-    // spin has finished.
     private static void SpinShield()
     {
-        GameServer.Current.CheatSlot = 4;
+        Spin(4);
+    }
+
+    // A press and release of the pirate button on a wheel that lands on the slot, until the spin
+    // has finished.
+    private static void Spin(int slot)
+    {
+        GameServer.Current.CheatSlot = slot;
         GameScene.TouchButton();
         Input.SetMouseButtonUp(0);
         GameScene.StepUntil(() => GameServer.Current.Requests.Any(request => request.Name == "SpinWheel") && !GameScene.Get<Button>().IsSpinning);

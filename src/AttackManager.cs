@@ -228,9 +228,8 @@ public class AttackManager : JellySingleton<AttackManager, AttackManager>
 
         yield return new WaitForSeconds(0.5f);
 
-        // Attack keeps polling until OnAttackCallback sets _attackResponse; any non-null response
-        // ends the wait, including one with null PlayerState. A null callback leaves it null, so
-        // the loop keeps waiting and input stays locked.
+        // Attack keeps polling until OnAttackCallback sets _attackResponse; any response ends the
+        // wait, including one with null PlayerState. A null one arrives as a connection failure.
         while (_attackResponse == null)
         {
             yield return new WaitForEndOfFrame();
@@ -572,8 +571,8 @@ public class AttackManager : JellySingleton<AttackManager, AttackManager>
     private void OnAttackCallback(AttackResponse attackResponse)
     {
         // Stored before the checks so Attack's wait loop ends even when PlayerState is missing;
-        // only the trace entry is skipped then.
-        _attackResponse = attackResponse;
+        // only the trace entry is skipped then. No response at all is taken as a connection failure.
+        _attackResponse = attackResponse ?? new AttackResponse { IsConnectionFailure = true };
         if (attackResponse == null)
         {
             Debugger.Log("attackResponse is null!", Debugger.LogLevelType.Error);

@@ -42,7 +42,7 @@ public class ActionPopupManager : JellySingleton<ActionPopupManager, ActionPopup
 	/// </summary>
 	public class ActionQueue
 	{
-		public enum ActionQueueType {Attack, AttackedBy, AttackBlocked, Steal, StolenBy}
+		public enum ActionQueueType {Attack, AttackedBy, AttackBlocked, Steal, StolenBy, FriendRequestSent, RvSteal}
 
 		public object[] parameters;
 		public ActionQueueType type;
@@ -110,16 +110,17 @@ public class ActionPopupManager : JellySingleton<ActionPopupManager, ActionPopup
 	}
 
 	/// <summary>
-	/// Runs after every close: the stored callback fires once and is cleared before the next queued
-	/// popup can set its own.
+	/// Runs after every close: the stored callback is cleared, then fires once, so a popup it shows
+	/// keeps its own callback.
 	/// </summary>
 	private void OnHideComplete()
 	{
 		_isFinishedIslandVisible = false;
 		if (_onPopupClosed != null)
 		{
-			_onPopupClosed();
+			Action onPopupClosed = _onPopupClosed;
 			_onPopupClosed = null;
+			onPopupClosed();
 		}
 
 		JellyServiceLocator.InputManager.ClearModal();
@@ -133,9 +134,7 @@ public class ActionPopupManager : JellySingleton<ActionPopupManager, ActionPopup
 			switch (queue.type)
 			{
 				case ActionQueue.ActionQueueType.Attack:
-					// Replayed attacks always pass isReDamaged as false, because the queued entry
-					// does not store it.
-					ShowAttack(parameters[0] as SimplePlayer, parameters[1] as string, (bool)parameters[2], (int)parameters[3], queue.type, false, parameters[4] as Action);
+					ShowAttack(parameters[0] as SimplePlayer, parameters[1] as string, (bool)parameters[2], (int)parameters[3], queue.type, (bool)parameters[4], parameters[5] as Action);
 					break;
 				case ActionQueue.ActionQueueType.AttackedBy:
 					ShowAttackedBy(parameters[0] as string, parameters[1] as AttackNewsData, (float)parameters[2], queue.type, parameters[3] as Action);
@@ -150,6 +149,12 @@ public class ActionPopupManager : JellySingleton<ActionPopupManager, ActionPopup
 					break;
 				case ActionQueue.ActionQueueType.StolenBy:
 					ShowRobbedBy(parameters[0] as string, (int)parameters[1], (float)parameters[2], parameters[3] as Action);
+					break;
+				case ActionQueue.ActionQueueType.FriendRequestSent:
+					ShowFriendRequestSent();
+					break;
+				case ActionQueue.ActionQueueType.RvSteal:
+					ShowRvSteal();
 					break;
 				default:
 					throw new ArgumentOutOfRangeException();
@@ -178,14 +183,15 @@ public class ActionPopupManager : JellySingleton<ActionPopupManager, ActionPopup
 	}
 
 	/// <summary>
-	/// A positive time schedules Hide after time plus SlideTime, e.g. 3 seconds plus 0.75 gives
-	/// 3.75; zero cancels any pending auto-hide so a button popup stays until dismissed.
+	/// A positive time replaces any pending auto-hide with one after time plus SlideTime, e.g. 3
+	/// seconds plus 0.75 gives 3.75; zero cancels it so a button popup stays until dismissed.
 	/// </summary>
 	private IEnumerator Show(float time = 0)
 	{
 		_currPopup.Show();
 		if (time > 0)
 		{
+			CancelInvoke("Hide");
 			Invoke("Hide", time + SlideTime);
 		}
 		else
@@ -316,7 +322,7 @@ public class ActionPopupManager : JellySingleton<ActionPopupManager, ActionPopup
 	{
 		if (Visible)
 		{
-			_queuedMessages.Enqueue(new ActionQueue(ActionQueue.ActionQueueType.Attack, player, attackedItem, isDestroyed, wonCash, callback));
+			_queuedMessages.Enqueue(new ActionQueue(ActionQueue.ActionQueueType.Attack, player, attackedItem, isDestroyed, wonCash, isReDamaged, callback));
 			if (_isFinishedIslandVisible)
 			{
 				Hide();
@@ -376,6 +382,16 @@ public class ActionPopupManager : JellySingleton<ActionPopupManager, ActionPopup
 
 	public void ShowFriendRequestSent()
 	{
+		if (Visible)
+		{
+			_queuedMessages.Enqueue(new ActionQueue(ActionQueue.ActionQueueType.FriendRequestSent));
+			if (_isFinishedIslandVisible)
+			{
+				Hide();
+			}
+			return;
+		}
+
 		CreateActionPopup(ActionPopupType.FriendRequestSent);
 		// Auto-hides after 4 seconds plus SlideTime.
 		StartCoroutine(Show(4));
@@ -383,6 +399,16 @@ public class ActionPopupManager : JellySingleton<ActionPopupManager, ActionPopup
 
 	public void ShowRvSteal()
 	{
+		if (Visible)
+		{
+			_queuedMessages.Enqueue(new ActionQueue(ActionQueue.ActionQueueType.RvSteal));
+			if (_isFinishedIslandVisible)
+			{
+				Hide();
+			}
+			return;
+		}
+
 		CreateActionPopup(ActionPopupType.RvSteal);
 		StartCoroutine(ShowRvStealInternal());
 	}

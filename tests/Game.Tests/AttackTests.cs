@@ -209,6 +209,25 @@ public class AttackTests
         Assert.True(Popup.GetField<GameObject>("_bragButton").activeSelf);
     }
 
+    // A friend request made while a popup shows waits for it; a close callback that shows the next
+    // popup keeps that popup's own callback.
+    [Fact]
+    public void ARequestWaitsForTheShownPopupAndACloseCallbackMayShowTheNext()
+    {
+        GameScene.Boot();
+        GameScene.Load();
+        List<string> closed = new List<string>();
+
+        Popups.ShowRobbedBy("Calico Jack", 5000, 1f, () => Popups.ShowRobbedBy("Mary Read", 700, 1f, () => closed.Add("second")));
+        Popups.ShowFriendRequestSent();
+        Assert.Equal("<color=#00FFFF>Calico Jack</color> just stole <color=yellow>$5,000</color> from you!", PopupText);
+
+        GameScene.StepUntil(() => Popup is IconActionPopup && PopupText.Contains("Mary Read"));
+        GameScene.StepUntil(() => Popup is FriendRequestSentPopup);
+        Assert.Equal(new[] { "second" }, closed);
+        GameScene.StepUntil(() => Popup == null);
+    }
+
     // The back key hides a popup but leaves the finished-island notice, which a new popup replaces.
     [Fact]
     public void TheBackKeyHidesAPopupButNotTheFinishedIslandNotice()

@@ -91,6 +91,12 @@ public class TournamentTests
         Assert.True(popup.GetField<GameObject>("_leaderboardDisabledView").activeSelf);
         Assert.False(popup.GetField<GameObject>("_leaderboardView").activeSelf);
         Assert.DoesNotContain(GameServer.Current.Requests, request => request.Name == "GetTournamentLeaderboard");
+
+        // Closed by a request, not its button, the popup still gives the input back.
+        GameScene.Get<PopupManager>().RequestPopupClose(PopupNamesType.Tournament);
+        GameScene.Step(0.1f);
+        Assert.Null(Popup());
+        Assert.Equal(InputMode.All, JellyServiceLocator.InputManager.CurrentInputMode);
     }
 
     [Fact]

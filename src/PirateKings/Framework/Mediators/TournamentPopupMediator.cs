@@ -19,7 +19,7 @@ namespace PirateKings.Framework.Mediators
     /// <summary>
     /// Mediator for the tournament popup: shows either the live leaderboard with a countdown or,
     /// once the tournament is finished but not claimed, the claim-prize view. Input stays locked
-    /// from registration until the popup is closed.
+    /// from registration until the popup is closed or removed.
     /// </summary>
     public class TournamentPopupMediator : BasePopupMediator<TournamentPopupData>
     {
@@ -93,6 +93,7 @@ namespace PirateKings.Framework.Mediators
             // The calculating-results animation can still be running when the popup is removed
             // without the close button.
             View.StopCalculatingResultsAnimation();
+            InputManager.UnlockInput(_inputLock);
 
             base.OnRemove();
         }

@@ -48,9 +48,9 @@ namespace PirateKings.Framework.Mediators
 
         public override void OnRemove()
         {
-            // Input is unlocked only in ClosePopupRequested; removal by any other path leaves the
-            // lock in place.
+            // Removal by any path, not only ClosePopupRequested, gives the input back.
             UnSubscribeFromEvents();
+            InputManager.UnlockInput(_inputLock);
             
             base.OnRemove();
         }

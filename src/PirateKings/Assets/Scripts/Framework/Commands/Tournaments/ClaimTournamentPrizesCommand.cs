@@ -43,6 +43,8 @@ namespace PirateKings.Assets.Scripts.Framework.Commands.Tournaments
         
         public override void Execute()
         {
+            Retain();
+
             // Each Catch handler calls Fail and passes the rejection on. That means no later Then
             // step runs after a failure.
             TournamentService.GetTournament(_tournamentId)

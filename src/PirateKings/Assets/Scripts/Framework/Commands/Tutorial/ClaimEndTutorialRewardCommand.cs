@@ -30,6 +30,8 @@ namespace PirateKings.Assets.Scripts.Framework.Commands.Tutorial
 
         public override void Execute()
         {
+            Retain();
+
             // Each Catch calls Fail and passes the rejection on, so a failed request skips the
             // animation step.
             ClaimTutorialRequest()

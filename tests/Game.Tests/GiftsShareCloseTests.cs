@@ -107,7 +107,7 @@ public class GiftsShareCloseTests
     [Theory]
     [InlineData(ShareGameEvent.MainMenuClick, "Come play with me!", "Spin the wheel, raid islands and become the richest pirate on the seas!", "MenuButton")]
     [InlineData(ShareGameEvent.PromoPopupClick, "Come play with me!", "Spin the wheel, raid islands and become the richest pirate on the seas!", "PromoPopup")]
-    [InlineData(ShareGameEvent.Steal, "I just raided a pirate's treasure! Come and try to get it back!", "I just raided a pirate's treasure! Come and try to get it back!", "Steal")]
+    [InlineData(ShareGameEvent.Steal, "Treasure raided!", "I just raided a pirate's treasure! Come and try to get it back!", "Steal")]
     [InlineData(ShareGameEvent.AttackShield, "My cannonball hit a shield!", "They blocked me this time, but I'll be back. Join the fight!", "Attack")]
     [InlineData(ShareGameEvent.AttackDamage, "Direct hit!", "I just blasted a pirate's island! Think you can stop me?", "Attack")]
     [InlineData(ShareGameEvent.AttackDestroy, "Island wrecked!", "I just smashed a pirate's island to pieces! Come and fight me!", "Attack")]

@@ -7,7 +7,8 @@ namespace PirateKings.Managers.Language
         {
             PromoPopupTitle = "Come play with me!",
             PromoPopupText = "Spin the wheel, raid islands and become the richest pirate on the seas!",
-            StealTitle = "I just raided a pirate's treasure! Come and try to get it back!",
+            StealTitle = "Treasure raided!",
+            StealText = "I just raided a pirate's treasure! Come and try to get it back!",
             AttackShieldTitle = "My cannonball hit a shield!",
             AttackShieldText = "They blocked me this time, but I'll be back. Join the fight!",
             AttackDamageTitle = "Direct hit!",

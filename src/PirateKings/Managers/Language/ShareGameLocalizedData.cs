@@ -6,6 +6,7 @@ namespace PirateKings.Managers.Language
         public string PromoPopupTitle { get; set; }
         public string PromoPopupText { get; set; }
         public string StealTitle { get; set; }
+        public string StealText { get; set; }
         public string AttackShieldTitle { get; set; }
         public string AttackShieldText { get; set; }
         public string AttackDamageTitle { get; set; }

@@ -100,7 +100,7 @@ namespace PirateKings.Framework.Commands.ShareGame
                 case ShareGameEvent.MainMenuClick:
                     return data.PromoPopupText;
                 case ShareGameEvent.Steal:
-                    return data.StealTitle;
+                    return data.StealText;
                 case ShareGameEvent.AttackShield:
                     return data.AttackShieldText;
                 case ShareGameEvent.AttackDamage:

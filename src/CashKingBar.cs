@@ -116,7 +116,7 @@ public class CashKingBar : JellySingleton<CashKingBar, CashKingBar>
 
         if(!JellySingletonHolder<GameManager, GameManager>.Instance.IsInit )
             return;
-        if (player.CashKing != null)
+        if (player != null && player.CashKing != null)
         {
             // A null name is shown as placeholder text instead of failing.
             string cashKingName = player.CashKing.Name == null ? "???" : player.CashKing.Name;

@@ -65,7 +65,8 @@ public class SpecialWinEffect : MonoBehaviour {
 
     private void ScaleUp() {
         _scaleTween.Play(_maxScale, ScaleUpSpeed, Easing.EaseType.EaseOutCubic);
-        // Fade starts one second after scale-up begins, regardless of ScaleUpSpeed.
+        // Fade starts one second after the latest scale-up begins, regardless of ScaleUpSpeed.
+        CancelInvoke("FadeOut");
         Invoke("FadeOut", 1);
     }
 

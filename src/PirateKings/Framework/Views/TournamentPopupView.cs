@@ -351,6 +351,7 @@ namespace PirateKings.Framework.Views
         {
             JellySingletonHolder<AudioManager, AudioManager>.Instance.PlayFX(AudioManager.SoundFXType.UIClick);
             Close();
+            ClaimPrizeClick.SafeInvoke();
         }
 
         private void ShowExplanationView()

@@ -28,8 +28,8 @@ namespace PirateKings.Framework.Views
         public class TournamentViewDataComparer : IComparer<TournamentViewData>
         {
             /// <summary>
-            /// Null entries sort last. Equal scores return 1 in both directions, and higher scores
-            /// sort after lower ones, giving ascending order by score.
+            /// Null entries sort last. Equal scores compare as equal, and higher scores sort after
+            /// lower ones, giving ascending order by score.
             /// </summary>
             public int Compare(TournamentViewData left, TournamentViewData right)
             {
@@ -41,6 +41,11 @@ namespace PirateKings.Framework.Views
                 if (right == null)
                 {
                     return -1;
+                }
+
+                if (left.LeaderboardPositionData.Score == right.LeaderboardPositionData.Score)
+                {
+                    return 0;
                 }
 
                 if (left.LeaderboardPositionData.Score >= right.LeaderboardPositionData.Score)

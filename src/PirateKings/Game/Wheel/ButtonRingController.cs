@@ -186,10 +186,11 @@ namespace PirateKings.Game.Wheel {
         }
 
         public void OnEndDrag(PointerEventData eventData) {
-            // While locked, ending a drag only plays the locked effect; the ring stays where the
-            // drag left it.
+            // While locked, ending a drag only plays the locked effect and ends the drag; the ring
+            // stays where the drag left it.
             if (IsFeatureLocked && !IsInTutorialMode) {
                 PlayFeatureLockedEffect();
+                _isDragging = false;
                 return;
             }
 

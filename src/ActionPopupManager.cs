@@ -143,9 +143,7 @@ public class ActionPopupManager : JellySingleton<ActionPopupManager, ActionPopup
 					ShowAttackBlocked(parameters[0] as SimplePlayer, (int)parameters[1], queue.type, parameters[2] as Action);
 					break;
 				case ActionQueue.ActionQueueType.Steal:
-					var stolenAmount = (int)parameters[1];
-					var isInterrupted = (bool)parameters[2];
-					ShowSteal(parameters[0] as SimplePlayer, stolenAmount, isInterrupted, queue.type, parameters[3] as Action);
+					ShowSteal(parameters[0] as SimplePlayer, (int)parameters[1], (bool)parameters[2], queue.type, parameters[3] as Action);
 					break;
 				case ActionQueue.ActionQueueType.StolenBy:
 					ShowRobbedBy(parameters[0] as string, (int)parameters[1], (float)parameters[2], parameters[3] as Action);
@@ -175,7 +173,7 @@ public class ActionPopupManager : JellySingleton<ActionPopupManager, ActionPopup
 	/// <summary>
 	/// N0 adds group separators, so 1234567 becomes "$1,234,567" under an invariant-style culture.
 	/// </summary>
-	private static string ColorizeMoneyText(int moneyAmount, string moneyColor = "yellow")
+	private static string ColorizeMoneyText(int moneyAmount, string moneyColor = COLOR_YELLOW)
 	{
 		var moneyAmountString = string.Format("${0:N0}", moneyAmount);
 		var colorizedText = ColorizeText(moneyAmountString, moneyColor);
@@ -220,16 +218,16 @@ public class ActionPopupManager : JellySingleton<ActionPopupManager, ActionPopup
 		// running on web.
 		var shareGameEnabled = LoginResponseContainer.LoginResponse.Variables.share_game_enabled;
 		var shouldShowShareOption = shareGameEnabled && !RuntimePlatformHelper.IsWeb;
-		var actionPopupManager = (ButtonActionPopup)CreateActionPopup(ActionPopupType.Button);
+		var actionPopup = (ButtonActionPopup)CreateActionPopup(ActionPopupType.Button);
 		if (shouldShowShareOption)
 		{
-			actionPopupManager.SwitchToShareAttackMode(_currentBragType);
+			actionPopup.SwitchToShareAttackMode(_currentBragType);
 		}
 		else
 		{
-			actionPopupManager.SetButtons(withBrag);
+			actionPopup.SetButtons(withBrag);
 		}
-		return actionPopupManager;
+		return actionPopup;
 	}
 
 	private ButtonActionPopup ShowStealBlockingMessage(bool withBrag = false)
@@ -245,16 +243,16 @@ public class ActionPopupManager : JellySingleton<ActionPopupManager, ActionPopup
 		}
 		var shareGameEnabled = LoginResponseContainer.LoginResponse.Variables.share_game_enabled;
 		var shouldShowShareOption = shareGameEnabled && !RuntimePlatformHelper.IsWeb;
-		var actionPopupManager = (ButtonActionPopup)CreateActionPopup(ActionPopupType.Button);
+		var actionPopup = (ButtonActionPopup)CreateActionPopup(ActionPopupType.Button);
 		if (shouldShowShareOption)
 		{
-			actionPopupManager.SwitchToShareAttackMode(_currentBragType);
+			actionPopup.SwitchToShareAttackMode(_currentBragType);
 		}
 		else
 		{
-			actionPopupManager.SetButtons(withBrag);
+			actionPopup.SetButtons(withBrag);
 		}
-		return actionPopupManager;
+		return actionPopup;
 	}
 
 	/// <summary>
@@ -275,14 +273,12 @@ public class ActionPopupManager : JellySingleton<ActionPopupManager, ActionPopup
 
 		var moneyAmount = ColorizeMoneyText(stolenAmount, COLOR_YELLOW);
 		var playerName = ColorizeText(player.Name, COLOR_CYAN);
-		var interruptedFormatUTF8 = PirateKingStrings.ActionPopup.SomeoneFoundFormat;
-		var nonInterruptedFormatUTF8 = PirateKingStrings.ActionPopup.YouStoleFromFormat;
 
 		// The two formats take their arguments in opposite order: name first when interrupted,
 		// amount first otherwise.
 		var messageText = interrupted
-			? string.Format(interruptedFormatUTF8, playerName, moneyAmount)
-			: string.Format(nonInterruptedFormatUTF8, moneyAmount, playerName);
+			? string.Format(PirateKingStrings.ActionPopup.SomeoneFoundFormat, playerName, moneyAmount)
+			: string.Format(PirateKingStrings.ActionPopup.YouStoleFromFormat, moneyAmount, playerName);
 
 		// Brag data is stored in fields so that Brag can use it later from a button press.
 		_bragParameter = stolenAmount.ToString("N0");
@@ -507,8 +503,8 @@ public class ActionPopupManager : JellySingleton<ActionPopupManager, ActionPopup
 		// behind it.
 		_isFinishedIslandVisible = true;
 
-		var sayingX = ColorizeText(PirateKingStrings.SimpleWords.NewUpperCase, COLOR_YELLOW);
-		var saying = string.Format(PirateKingStrings.ActionPopup.NewIslandsComingSoonFormat, sayingX);
+		var newWord = ColorizeText(PirateKingStrings.SimpleWords.NewUpperCase, COLOR_YELLOW);
+		var saying = string.Format(PirateKingStrings.ActionPopup.NewIslandsComingSoonFormat, newWord);
 		var actionPopup = (FinishedIslandActionPopup)CreateActionPopup(ActionPopupType.FinishedIsland);
 		actionPopup.SetMainText(saying);
 		actionPopup.SetSecondaryText(PirateKingStrings.ActionPopup.CanKeepPlayingIsland);
@@ -599,9 +595,9 @@ public class ActionPopupManager : JellySingleton<ActionPopupManager, ActionPopup
 		return _currPopup;
 	}
 
-	private AbstractActionPopup InstantiateActionPopupPrefab(AbstractActionPopup buttonAbstractActionPopupPrefab)
+	private AbstractActionPopup InstantiateActionPopupPrefab(AbstractActionPopup actionPopupPrefab)
 	{
-		return Instantiate(buttonAbstractActionPopupPrefab, Vector3.zero, Quaternion.identity);
+		return Instantiate(actionPopupPrefab, Vector3.zero, Quaternion.identity);
 	}
 
 	private void OnPopupClosed()

@@ -27,18 +27,14 @@ namespace PirateKings.Assets.Scripts.GUI.Popups
 			_messageText.text = messageText;
 			_whatWasDamagedMessageText.text = damageText;
 
-			// The names are swapped relative to their use: for wonAmount 1000 the text runs
-			// 600→1200, 1200→800, 800→1000.
-			var firstTo = wonAmount * _firstStartMultiplier;
-			var firstFrom = wonAmount * _firstToMultiplier;
-			var secondFrom = firstFrom;
+			// For wonAmount 1000 the text runs 600→1200, 1200→800, 800→1000.
+			var firstFrom = wonAmount * _firstStartMultiplier;
+			var firstTo = wonAmount * _firstToMultiplier;
 			var secondTo = wonAmount * _secondToMultiplier;
-			var thirdFrom = secondTo;
-			var thirdTo = wonAmount;
 
-			ValueTweenHelper.Tween(firstTo, firstFrom, _run1Time, RunTextProgress)
-				.Then(() => ValueTweenHelper.Tween(secondFrom, secondTo, _run2Time, RunTextProgress))
-				.Then(() => ValueTweenHelper.Tween(thirdFrom, thirdTo, _run3Time, RunTextProgress))
+			ValueTweenHelper.Tween(firstFrom, firstTo, _run1Time, RunTextProgress)
+				.Then(() => ValueTweenHelper.Tween(firstTo, secondTo, _run2Time, RunTextProgress))
+				.Then(() => ValueTweenHelper.Tween(secondTo, wonAmount, _run3Time, RunTextProgress))
 				.Then(() => ValueTweenHelper.Tween(1f,_scaleFactor, _scaleBumpTime, ScaleText))
 				.Then(() => ValueTweenHelper.Tween(_scaleFactor, 1f, _scaleBumpTime, ScaleText))
 				.Done();

@@ -373,22 +373,22 @@ namespace PirateKings.Framework.Views
             var prizeAmount = CashAmountFormatHelper.GetStringForAmountKM(tierPrize.Amount);
             switch (tierPrize.Valuable)
             {
-                case Web_Service.ServerObjects.DataObjects.GiftValuableType.Cash:
+                case GiftValuableType.Cash:
                     _cashPrizeView.SetActive(true);
                     _cashPrizeAmountText.text = prizeAmount;
                     break;
 
-                case Web_Service.ServerObjects.DataObjects.GiftValuableType.Spins:
+                case GiftValuableType.Spins:
                     _spinsPrizeView.SetActive(true);
                     _spinsPrizeAmountText.text = prizeAmount;
                     break;
 
-                case Web_Service.ServerObjects.DataObjects.GiftValuableType.SlotCoin:
+                case GiftValuableType.SlotCoin:
                     _dailyCoinPrizeView.SetActive(true);
                     _dailyCoinPrizeAmountText.text = prizeAmount;
                     break;
 
-                case Web_Service.ServerObjects.DataObjects.GiftValuableType.Shield:
+                case GiftValuableType.Shield:
                     _shieldsPrizeView.SetActive(true);
                     _shieldsPrizeAmountText.text = prizeAmount;
                     break;

@@ -26,7 +26,7 @@ namespace PirateKings.Framework.Commands.Popups
         public override void Execute()
         {
             // This lock is never released because the app quits right after.
-            _lock = InputManager.LockInput(new InputLockRequest(global::PirateKings.Input.InputMode.None, "ExitAppLock", "Lock input before app close", true));
+            _lock = InputManager.LockInput(new InputLockRequest(InputMode.None, "ExitAppLock", "Lock input before app close", true));
             
             PopupManager.HideBackground();
             AnalyticsManager.LogEndSession();

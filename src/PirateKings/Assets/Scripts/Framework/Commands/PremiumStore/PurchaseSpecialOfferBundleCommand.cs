@@ -149,7 +149,7 @@ namespace PirateKings.Assets.Scripts.Framework.Commands.PremiumStore
 
         private void LockInput()
         {
-            _inputLock = InputManager.LockInput(new InputLockRequest(global::PirateKings.Input.InputMode.None, GetType().Name, "Play Purchase Animation", true));
+            _inputLock = InputManager.LockInput(new InputLockRequest(InputMode.None, GetType().Name, "Play Purchase Animation", true));
         }
 
         private void UnlockInput()

@@ -51,7 +51,7 @@ namespace PirateKings.Assets.Scripts.Framework.Commands.SpecialWheel
 
         private void LockInput()
         {
-            _inputLock = InputManager.LockInput(new InputLockRequest(global::PirateKings.Input.InputMode.None, "Special Wheel Tutprial", "Lock during command", false));
+            _inputLock = InputManager.LockInput(new InputLockRequest(InputMode.None, "Special Wheel Tutprial", "Lock during command", false));
         }
 
         private void UnlockInput()

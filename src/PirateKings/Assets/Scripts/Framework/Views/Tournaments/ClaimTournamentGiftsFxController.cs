@@ -45,7 +45,7 @@ namespace PirateKings.Assets.Scripts.Framework.Views.Tournaments
 
 		#region Private Member Variables
 
-		private global::Experiments.PirateKings.Animation.AnimatorEventTriggersController _animatorEventController;
+		private AnimatorEventTriggersController _animatorEventController;
 		private Promise _playAnimationPromise;
 		#endregion
 

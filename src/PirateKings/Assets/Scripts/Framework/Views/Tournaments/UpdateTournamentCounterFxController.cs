@@ -32,7 +32,7 @@ namespace PirateKings.Assets.Scripts.Framework.Views.Tournaments
 
         #region Private Member Variables
 
-        private global::Experiments.PirateKings.Animation.AnimatorEventTriggersController _animatorEventController;
+        private AnimatorEventTriggersController _animatorEventController;
         /// <summary>
         /// Owned by the caller, who passes it into TournamentSkullToPointerEffect; this class only
         /// resolves it.

@@ -9,7 +9,7 @@ public static class Debugger
         Error
     }
 
-    public static void Log(string message, LogLevelType level, object context = null)
+    public static void Log(string message, LogLevelType level)
     {
         switch (level)
         {

@@ -88,7 +88,7 @@ namespace PirateKings.Framework
                 }
                 catch (InjectionException e)
                 {
-                    Debugger.Log(e.ToString(), Debugger.LogLevelType.Warn, null);
+                    Debugger.Log(e.ToString(), Debugger.LogLevelType.Warn);
                 }
             }
             

@@ -39,7 +39,7 @@ namespace PirateKings.Framework.Behaviours
             // An unknown popup name leaves result as null, so callers must handle a null return.
             _popupNameToPrefabsCache.TryGetValue(popupName, out result);
 
-            return result != null ? result : null;
+            return result;
         }
 
         [SerializeField] private List<PopupNameTypeToPrefab> _popupNameToPrefabs;

@@ -119,7 +119,7 @@ namespace PirateKings.Game.Wheel {
             // Each wheel needs its own unlock particle system; PlayUnlockRingAnimation indexes
             // both arrays with the same index.
             if (_specialWheels.Length != particles.Length) {
-                Debugger.Log("_specialWheels length not valid", Debugger.LogLevelType.Error, null );
+                Debugger.Log("_specialWheels length not valid", Debugger.LogLevelType.Error);
             }
 
             _opensOnIslandText.text = LoginResponseContainer.LoginResponse.WheelsData.SpecialWheelsIslandlevel.ToString();
@@ -129,7 +129,7 @@ namespace PirateKings.Game.Wheel {
             // Icons are placed one per 45 degree step, so the wheel count must equal eight or the
             // sprites would not line up with the angles.
             if (_specialWheels.Length != NUMBER_OF_ICONS) {
-                Debugger.Log("given number of button ring icons invalid", Debugger.LogLevelType.Error, null);
+                Debugger.Log("given number of button ring icons invalid", Debugger.LogLevelType.Error);
                 return;
             }
             
@@ -156,7 +156,7 @@ namespace PirateKings.Game.Wheel {
                     img = _regularIcon;
                     break;
                 default:
-                    Debugger.Log("no such spin type", Debugger.LogLevelType.Error, null);
+                    Debugger.Log("no such spin type", Debugger.LogLevelType.Error);
                     break;
             }
             return img;
@@ -244,7 +244,7 @@ namespace PirateKings.Game.Wheel {
                     eventBus.ReportPirateKingsButtonSpinModeReset();
                     break;
                 default:
-                    Debugger.Log("no such spin type", Debugger.LogLevelType.Error, null);
+                    Debugger.Log("no such spin type", Debugger.LogLevelType.Error);
                     break;
             }
 

@@ -35,7 +35,7 @@ namespace PirateKings.Framework.Commands.Popups
 
         private void ExitGame()
         {
-            Debugger.Log("Quit Application",Debugger.LogLevelType.Log, null);
+            Debugger.Log("Quit Application",Debugger.LogLevelType.Log);
             Application.Quit();
         }
     }

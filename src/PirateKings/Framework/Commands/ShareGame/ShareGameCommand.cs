@@ -42,7 +42,7 @@ namespace PirateKings.Framework.Commands.ShareGame
         private void LogShareGameCommand()
         {
             string log = string.Format("ShareGame: [{0}]", SourceSignal.ShareGameEvent);
-            Debugger.Log(log, Debugger.LogLevelType.Log, null);
+            Debugger.Log(log, Debugger.LogLevelType.Log);
         }
 
         /// <summary>

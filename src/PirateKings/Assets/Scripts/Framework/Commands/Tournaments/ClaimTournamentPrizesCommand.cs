@@ -50,13 +50,13 @@ namespace PirateKings.Assets.Scripts.Framework.Commands.Tournaments
             TournamentService.GetTournament(_tournamentId)
                 .Catch(e =>
                 {
-                    Debugger.Log(e.Message, Debugger.LogLevelType.Error, null);
+                    Debugger.Log(e.Message, Debugger.LogLevelType.Error);
                     Fail();
                 })
                 .Then(t => ClaimTournamentRequest(_tournamentId))
                 .Catch(e =>
                 {
-                    Debugger.Log(e.Message, Debugger.LogLevelType.Error, null);
+                    Debugger.Log(e.Message, Debugger.LogLevelType.Error);
                     Fail();
                 })
                 .Then(() => TournamentService.Claim(_tournamentId))

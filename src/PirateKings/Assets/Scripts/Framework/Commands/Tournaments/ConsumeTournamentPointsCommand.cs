@@ -34,7 +34,7 @@ namespace PirateKings.Assets.Scripts.Framework.Commands.Tournaments
 
         private void ConsumeTournamentPointsCanceledWithNoTournament(Exception obj)
         {
-            Debugger.Log("Consume points: Can't find tournament", Debugger.LogLevelType.Log, null);
+            Debugger.Log("Consume points: Can't find tournament", Debugger.LogLevelType.Log);
             Release();
         }
 

@@ -43,7 +43,7 @@ namespace PirateKings.Assets.Scripts.Framework.Commands.Tutorial
 
         private void DoneFail(Exception e, string logMessage)
         {
-            Debugger.Log(e.Message, Debugger.LogLevelType.Error, null);
+            Debugger.Log(e.Message, Debugger.LogLevelType.Error);
             CrashlyticsCustomLogsManager.LogFail(CrashlyticsCustomExceptionType.TutorialEnd, logMessage, e.Message);
             Fail();
         }

@@ -67,9 +67,9 @@ namespace PirateKings.Framework.DataTypes
             return new PirateAvatarReceiveSequenceData(response);
         }
 
-        public static PirateAvatarReceiveSequenceData FromVideoBonusClaimResponse(VideoBonusClaimResponse signal)
+        public static PirateAvatarReceiveSequenceData FromVideoBonusClaimResponse(VideoBonusClaimResponse response)
         {
-            return new PirateAvatarReceiveSequenceData(signal);
+            return new PirateAvatarReceiveSequenceData(response);
         }
     }
 }

@@ -241,12 +241,12 @@ namespace PirateKings.Framework.Mediators
 
         private void SetLeaderboardView(Tournament currentTournament)
         {
-            string secondsKey = LoginResponseContainer.LoginResponse.Key;
+            string loginKey = LoginResponseContainer.LoginResponse.Key;
             string tournamentId = currentTournament.Id;
             // Read before the flag is written, so the explanation opens automatically only on the
             // first view of each tournament for this key.
-            bool showExplanationOnStart = !SaveManager.GetHasShownTournamentPopup(secondsKey, tournamentId);
-            SaveManager.SetHasShownTournamentPopup(secondsKey, tournamentId, true);
+            bool showExplanationOnStart = !SaveManager.GetHasShownTournamentPopup(loginKey, tournamentId);
+            SaveManager.SetHasShownTournamentPopup(loginKey, tournamentId, true);
 
             if (currentTournament.IsEligibleForTournament)
             {

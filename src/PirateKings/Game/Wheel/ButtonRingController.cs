@@ -260,11 +260,11 @@ namespace PirateKings.Game.Wheel {
                 new InputLockRequest(InputMode.None, gameObject.name, "RotationToClosestIcon"));
             var rotationToClosestIcon = GetRotationToClosestIcon();
 
-            // The snap runs in RANDOM_EPSILON steps of one eighth each, overshooting by two
-            // eighths, and the bounce loop turns back those two eighths. Example: 16 degrees
-            // needed gives 2 per step, 20 forward, 4 back.
+            // The snap runs in ten steps of one eighth each, overshooting by two eighths, and the
+            // bounce loop turns back those two eighths. Example: 16 degrees needed gives 2 per
+            // step, 20 forward, 4 back.
             var partialRotationToClosestIcon = rotationToClosestIcon / ROTATIONS_TO_CLOSEST_ICON;
-            for (int i = 0; i < RANDOM_EPSILON; i++) {
+            for (int i = 0; i < ROTATIONS_TO_CLOSEST_ICON + ROTATIONS_FOR_BOUNCE; i++) {
                 transform.Rotate(Vector3.forward, -partialRotationToClosestIcon);
                 CheckIfShouldPlayClickSound();
                 yield return _waitForRotate;

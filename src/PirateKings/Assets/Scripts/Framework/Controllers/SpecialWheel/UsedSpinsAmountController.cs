@@ -26,9 +26,9 @@ namespace PirateKings.Assets.Scripts.Framework.Controllers.SpecialWheel
             IPowerupManager powerupManager = JellyServiceLocator.PowerupManager;
             // The cast assumes the configured powerup type is a TimedPowerup; any other type
             // throws here.
-            TimedPowerup scoreMultiplierPowerup = (TimedPowerup)powerupManager.GetPowerUp(_triggerPowerup);
+            TimedPowerup triggerPowerup = (TimedPowerup)powerupManager.GetPowerUp(_triggerPowerup);
 
-            if (scoreMultiplierPowerup.IsActive)
+            if (triggerPowerup.IsActive)
             {
                 TurnOnPoweruppedUsedSpinsAnimation();
             }
@@ -48,22 +48,22 @@ namespace PirateKings.Assets.Scripts.Framework.Controllers.SpecialWheel
         private void SubscribeToPowerupEvents()
         {
             IPowerupManager powerupManager = JellyServiceLocator.PowerupManager;
-            TimedPowerup scoreMultiplierPowerup = (TimedPowerup)powerupManager.GetPowerUp(_triggerPowerup);
+            TimedPowerup triggerPowerup = (TimedPowerup)powerupManager.GetPowerUp(_triggerPowerup);
             // Removing before adding prevents duplicate handlers if this runs more than once.
-            scoreMultiplierPowerup.Activated -= OnPowerupActivated;
-            scoreMultiplierPowerup.Activated += OnPowerupActivated;
+            triggerPowerup.Activated -= OnPowerupActivated;
+            triggerPowerup.Activated += OnPowerupActivated;
 
-            scoreMultiplierPowerup.Stopped -= OnPowerupStopped;
-            scoreMultiplierPowerup.Stopped += OnPowerupStopped;
+            triggerPowerup.Stopped -= OnPowerupStopped;
+            triggerPowerup.Stopped += OnPowerupStopped;
         }
 
         private void UnsubscribeFromPowerupEvents()
         {
             IPowerupManager powerupManager = JellyServiceLocator.PowerupManager;
-            TimedPowerup scoreMultiplierPowerup = (TimedPowerup)powerupManager.GetPowerUp(_triggerPowerup);
-            scoreMultiplierPowerup.Activated -= OnPowerupActivated;
+            TimedPowerup triggerPowerup = (TimedPowerup)powerupManager.GetPowerUp(_triggerPowerup);
+            triggerPowerup.Activated -= OnPowerupActivated;
 
-            scoreMultiplierPowerup.Stopped -= OnPowerupStopped;
+            triggerPowerup.Stopped -= OnPowerupStopped;
         }
 
         private void OnPowerupStopped(PowerupType powerupType)

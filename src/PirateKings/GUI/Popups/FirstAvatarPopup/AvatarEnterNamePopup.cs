@@ -105,10 +105,8 @@ namespace PirateKings.GUI.Popups.FirstAvatarPopup
 			// agree.
 			if (_isNameSelectionRequired)
 			{
-				var simpleplayer = LoginResponseContainer.LoginResponse.PlayerMetaData;
-				var newPlayerName = _newPlayersName;
-				GameManager.Instance.PlayerMetadata.Name = newPlayerName;
-				simpleplayer.Name = newPlayerName;
+				GameManager.Instance.PlayerMetadata.Name = _newPlayersName;
+				LoginResponseContainer.LoginResponse.PlayerMetaData.Name = _newPlayersName;
 				GUIManager.Instance.UpdatePlayerName(_newPlayersName);
 			}
 			GameManager.Instance.Spins = enterNameResponse.PlayerState.Spins;
